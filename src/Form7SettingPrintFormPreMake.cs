@@ -80,7 +80,6 @@ namespace WindowsFormsApplication1
             tabControl1.Multiline = true;
             tabControl1.ItemSize = new Size(73, 19);
             tabControl1.Appearance = TabAppearance.FlatButtons;
-            tabControl1.SelectedIndexChanged += new EventHandler(inputTabChanged);
             this.Controls.Add(tabControl1); // Formに追加
             //
             // TabPage
@@ -98,6 +97,8 @@ namespace WindowsFormsApplication1
                 tabPage.AutoScrollMargin = new Size(0, 6);
                 tabControl1.Controls.Add(tabPage);  // TabControlに追加
             }
+            // Monoは最初のページ追加で選択変更を起こすので、ページを作ってから登録する
+            tabControl1.SelectedIndexChanged += new EventHandler(inputTabChanged);
 
             const int lineDif = 27;
             const int initialY = 4;
