@@ -31,6 +31,7 @@ namespace WindowsFormsApplication1
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.annualReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
@@ -60,8 +61,16 @@ namespace WindowsFormsApplication1
             // 
             // outputMenu
             // 
+            this.outputMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.annualReportMenuItem});
             this.outputMenu.Name = "outputMenu";
             this.outputMenu.Text = "出力";
+            // 
+            // annualReportMenuItem
+            // 
+            this.annualReportMenuItem.Name = "annualReportMenuItem";
+            this.annualReportMenuItem.Text = "年報出力";
+            this.annualReportMenuItem.Click += new System.EventHandler(this.annualReportMenuItem_Click);
             // 
             // settingMenu
             // 
@@ -148,6 +157,7 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
+        private System.Windows.Forms.ToolStripMenuItem annualReportMenuItem;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;

@@ -219,5 +219,13 @@ namespace WindowsFormsApplication1
         {
             dataGridViewFill();
         }
+
+        private void annualReportMenuItem_Click(object sender, EventArgs e)
+        {
+            using (FormD2AnnualReportSelect form = new FormD2AnnualReportSelect())
+            {
+                form.ShowDialog(this);
+            }
+        }
     }
 }

@@ -56,8 +56,9 @@ namespace WindowsFormsApplication1
             yearSelectInitialize();
             dataSelectConstruction();
             // -1 asks for the default year. Both construction calls set SelectedIndex with their
-            // handlers detached, so okButtonSwitch does not run during load.
+            // handlers detached, so okButtonSwitch is called here.
             yearSelectConstruction(-1);
+            okButtonSwitch();
         }
 
         private void dataSelectInitialize()
@@ -1060,7 +1061,7 @@ namespace WindowsFormsApplication1
                                                         // cells cleared. Rows 4 to 5 of column 4 + i cover
                                                         // columns 5 to 20.
                                                         workSheet.Range(4, 4+ i, 5, 4+ i).SetValue("");
-                                                        workSheet.Range(4, 25 + i, 5, 17 + i).SetValue("");
+                                                        workSheet.Range(4, 25 + i, 5, 25 + i).SetValue("");
                                                     }
                                                 }
                                             }
