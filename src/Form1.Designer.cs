@@ -32,6 +32,7 @@ namespace WindowsFormsApplication1
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.seitenJudgeMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -67,6 +68,13 @@ namespace WindowsFormsApplication1
             // 
             this.settingMenu.Name = "settingMenu";
             this.settingMenu.Text = "設定";
+            this.settingMenu.DropDownItems.Add(this.seitenJudgeMenu);
+            // 
+            // seitenJudgeMenu
+            // 
+            this.seitenJudgeMenu.Name = "seitenJudgeMenu";
+            this.seitenJudgeMenu.Text = "晴天日判定雨量設定";
+            this.seitenJudgeMenu.Click += new System.EventHandler(this.seitenJudgeMenu_Click);
             // 
             // label1
             // 
@@ -149,6 +157,7 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
+        private System.Windows.Forms.ToolStripMenuItem seitenJudgeMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;

@@ -219,5 +219,28 @@ namespace WindowsFormsApplication1
         {
             dataGridViewFill();
         }
+
+        /// <summary>
+        /// 晴天日判定雨量設定（選択中の処理場）。変更されたら晴天日を再判定する
+        /// </summary>
+        private void seitenJudgeMenu_Click(object sender, EventArgs e)
+        {
+            KanrisyaSyorijou ks = (KanrisyaSyorijou)comboBox1.SelectedItem;
+            if (ks == null)
+            {
+                return;
+            }
+            using (Form8SettingSeitenJudge form8 = new Form8SettingSeitenJudge())
+            {
+                form8.kanrisya = ks.kanrisya;
+                form8.syorijou = ks.syorijou;
+                form8.ShowDialog();
+                if (form8.changed)
+                {
+                    FunctionForDatabase.judgeSeitenUpdateDB(ks.kanrisya, ks.syorijou);
+                    dataSelectConstruction();
+                }
+            }
+        }
     }
 }

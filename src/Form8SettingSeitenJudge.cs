@@ -322,7 +322,7 @@ namespace WindowsFormsApplication1
                 "30.0"
             );
             // 設定値
-            foreach(var each in (SeitenConfigSet.getSet)){
+            foreach(var each in (SyorijouConfigSet.getSet)){
                 this.dataGridView1.Rows.Add(
                     each.kanrisya,
                     each.syorijou,
@@ -339,19 +339,19 @@ namespace WindowsFormsApplication1
         private void setInputForm()
         {
             #region day0はnumericupdownexで書く
-            if (SeitenConfigSet.getUtenLLUryouDay0(this.kanrisya, this.syorijou) != null)
+            if (SyorijouConfigSet.getUtenLLUryouDay0(this.kanrisya, this.syorijou) != null)
             {
                 // A zero is written as text rather than through Value. When Value already equals
                 // Minimum or the previous value, setting it may not refresh the blank text box, so
                 // the box could stay empty and later be read as null on save.
-                if (SeitenConfigSet.getUtenLLUryouDay0(this.kanrisya, this.syorijou).Value == 0)
+                if (SyorijouConfigSet.getUtenLLUryouDay0(this.kanrisya, this.syorijou).Value == 0)
                 {
                     // 0のとき全てを反映させるために、テキストボックスに文字列を表示する
                     ((TextBox)this.Controls[("nud_d0")].Controls[1]).Text = this.zeroSTR;
                 }
                 else
                 {
-                    ((NumericUpDownEx)this.Controls[("nud_d0")]).Value = SeitenConfigSet.getUtenLLUryouDay0(this.kanrisya, this.syorijou).Value;
+                    ((NumericUpDownEx)this.Controls[("nud_d0")]).Value = SyorijouConfigSet.getUtenLLUryouDay0(this.kanrisya, this.syorijou).Value;
                 }
             }
             else
@@ -361,16 +361,16 @@ namespace WindowsFormsApplication1
             }
             #endregion
             #region day1はnumericupdownexで書く
-            if (SeitenConfigSet.getUtenLLUryouDay1(this.kanrisya, this.syorijou) != null)
+            if (SyorijouConfigSet.getUtenLLUryouDay1(this.kanrisya, this.syorijou) != null)
             {
-                if (SeitenConfigSet.getUtenLLUryouDay1(this.kanrisya, this.syorijou).Value == 0)
+                if (SyorijouConfigSet.getUtenLLUryouDay1(this.kanrisya, this.syorijou).Value == 0)
                 {
                     // 0のとき全てを反映させるために、テキストボックスに文字列を表示する
                     ((TextBox)this.Controls[("nud_d1")].Controls[1]).Text = this.zeroSTR;
                 }
                 else
                 {
-                    ((NumericUpDownEx)this.Controls[("nud_d1")]).Value = SeitenConfigSet.getUtenLLUryouDay1(this.kanrisya, this.syorijou).Value;
+                    ((NumericUpDownEx)this.Controls[("nud_d1")]).Value = SyorijouConfigSet.getUtenLLUryouDay1(this.kanrisya, this.syorijou).Value;
                 }
             }
             else
@@ -380,16 +380,16 @@ namespace WindowsFormsApplication1
             }
             #endregion
             #region day2はnumericupdownexで書く
-            if (SeitenConfigSet.getUtenLLUryouDay2(this.kanrisya, this.syorijou) != null)
+            if (SyorijouConfigSet.getUtenLLUryouDay2(this.kanrisya, this.syorijou) != null)
             {
-                if (SeitenConfigSet.getUtenLLUryouDay2(this.kanrisya, this.syorijou).Value == 0)
+                if (SyorijouConfigSet.getUtenLLUryouDay2(this.kanrisya, this.syorijou).Value == 0)
                 {
                     // 0のとき全てを反映させるために、テキストボックスに文字列を表示する
                     ((TextBox)this.Controls[("nud_d2")].Controls[1]).Text = this.zeroSTR;
                 }
                 else
                 {
-                    ((NumericUpDownEx)this.Controls[("nud_d2")]).Value = SeitenConfigSet.getUtenLLUryouDay2(this.kanrisya, this.syorijou).Value;
+                    ((NumericUpDownEx)this.Controls[("nud_d2")]).Value = SyorijouConfigSet.getUtenLLUryouDay2(this.kanrisya, this.syorijou).Value;
                 }
             }
             else
@@ -563,8 +563,8 @@ namespace WindowsFormsApplication1
 
                 cn.Close();
             }
-            // 再計算がかかるのでSeitenConfigSetを更新する
-            SeitenConfigSet.presetSeitenConfigSet();
+            // 再計算がかかるのでSyorijouConfigSetを更新する
+            SyorijouConfigSet.presetSyorijouConfigSet();
 
             // changedを真にしておく
             this.changed = true;
@@ -612,8 +612,8 @@ namespace WindowsFormsApplication1
 
                 cn.Close();
             }
-            // 再計算がかかるのでSeitenConfigSetを更新する
-            SeitenConfigSet.presetSeitenConfigSet();
+            // 再計算がかかるのでSyorijouConfigSetを更新する
+            SyorijouConfigSet.presetSyorijouConfigSet();
 
             // changedを真にしておく
             this.changed = true;
