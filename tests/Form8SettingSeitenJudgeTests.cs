@@ -13,7 +13,7 @@ namespace WindowsFormsApplication1.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-        //2週間分（3日：5mm、12日：40mm）。標準値では3,4?,12,13,14日が雨天
+        //2週間分（3日：5mm、12日：40mm）。標準値では3,12,13,14日が雨天
         static void addRows()
         {
             for (int d = 1; d <= 14; d++)
