@@ -107,10 +107,8 @@ namespace WindowsFormsApplication1
                     }
                 }
             }
-            if (selected != null && KSCBItem.Contains(selected))
-            {
-                comboBox1.SelectedIndex = KSCBItem.IndexOf(selected);
-            }
+            //前の選択が無ければ先頭を選ぶ
+            comboBox1.SelectedIndex = selected != null && KSCBItem.Contains(selected) ? KSCBItem.IndexOf(selected) : KSCBItem.Count > 0 ? 0 : -1;
             comboBox1.SelectedIndexChanged += new EventHandler(this.dataSelect_SelectedIndexChanged);
             monthSelectConstruction();
         }
@@ -145,6 +143,7 @@ namespace WindowsFormsApplication1
                     }
                 }
             }
+            comboBox2.SelectedIndex = SMCBItem.Count > 0 ? 0 : -1;
             for (int i = 0; selected != null && i < SMCBItem.Count; i++)
             {
                 if (SMCBItem[i].year == selected.year && SMCBItem[i].month == selected.month)
