@@ -30,8 +30,6 @@ namespace WindowsFormsApplication1.Tests
             Form1 form = new Form1();
             form.Show();
             Application.DoEvents();
-            ((ComboBox)typeof(Form1).GetField("comboBox1", Any).GetValue(form)).SelectedIndex = 0;
-            ((ComboBox)typeof(Form1).GetField("comboBox2", Any).GetValue(form)).SelectedIndex = 0;
 
             bool pressed = false;
             Timer timer = new Timer { Interval = 100 };
