@@ -107,10 +107,8 @@ namespace WindowsFormsApplication1
                     }
                 }
             }
-            if (selected != null && KSCBItem.Contains(selected))
-            {
-                comboBox1.SelectedIndex = KSCBItem.IndexOf(selected);
-            }
+            //前の選択が無ければ先頭を選ぶ
+            comboBox1.SelectedIndex = selected != null && KSCBItem.Contains(selected) ? KSCBItem.IndexOf(selected) : KSCBItem.Count > 0 ? 0 : -1;
             comboBox1.SelectedIndexChanged += new EventHandler(this.dataSelect_SelectedIndexChanged);
             monthSelectConstruction();
         }
@@ -145,6 +143,7 @@ namespace WindowsFormsApplication1
                     }
                 }
             }
+            comboBox2.SelectedIndex = SMCBItem.Count > 0 ? 0 : -1;
             for (int i = 0; selected != null && i < SMCBItem.Count; i++)
             {
                 if (SMCBItem[i].year == selected.year && SMCBItem[i].month == selected.month)
@@ -225,6 +224,29 @@ namespace WindowsFormsApplication1
             using (FormD2AnnualReportSelect form = new FormD2AnnualReportSelect())
             {
                 form.ShowDialog(this);
+            }
+        }
+
+        /// <summary>
+        /// 晴天日判定雨量設定（選択中の処理場）。変更されたら晴天日を再判定する
+        /// </summary>
+        private void seitenJudgeMenu_Click(object sender, EventArgs e)
+        {
+            KanrisyaSyorijou ks = (KanrisyaSyorijou)comboBox1.SelectedItem;
+            if (ks == null)
+            {
+                return;
+            }
+            using (Form8SettingSeitenJudge form8 = new Form8SettingSeitenJudge())
+            {
+                form8.kanrisya = ks.kanrisya;
+                form8.syorijou = ks.syorijou;
+                form8.ShowDialog();
+                if (form8.changed)
+                {
+                    FunctionForDatabase.judgeSeitenUpdateDB(ks.kanrisya, ks.syorijou);
+                    dataSelectConstruction();
+                }
             }
         }
     }
