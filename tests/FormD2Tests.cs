@@ -11,12 +11,13 @@ namespace WindowsFormsApplication1.Tests
     public class FormD2Tests
     {
         /// <summary>
-        /// 年報出力画面を開いてOKを押す。保存ダイアログは既定のファイル名のまま保存し、
+        /// 年報出力画面を開いてOKを押す。保存ダイアログは既定のファイル名で作業フォルダに保存し、
         /// メッセージボックスは文言を集めて閉じる。
         /// </summary>
         static List<string> PressOk(TestFolder folder)
         {
-            // Monoの保存ダイアログはデスクトップ（XDG_DESKTOP_DIR）で開く
+            // Monoの保存ダイアログは前回のフォルダかデスクトップ（XDG_DESKTOP_DIR）で開くので、
+            // 既定のファイル名の前に作業フォルダを付けて保存する
             Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder.Path);
             List<string> messages = new List<string>();
             HashSet<Form> seen = new HashSet<Form>();
@@ -30,6 +31,8 @@ namespace WindowsFormsApplication1.Tests
                         if (!seen.Add(f)) continue;
                         if (f.GetType().Name == "DialogForm")
                         {
+                            foreach (Control c in f.Controls)
+                                if (c is ComboBox && c.Text.EndsWith(".xlsx")) c.Text = Path.Combine(folder.Path, c.Text);
                             foreach (Control c in f.Controls)
                                 if (c.Text == "Save") f.BeginInvoke((Action)((Button)c).PerformClick);
                         }
