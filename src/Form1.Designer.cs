@@ -32,6 +32,8 @@ namespace WindowsFormsApplication1
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.dataMergeMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.specialAnalysisMergeMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -55,6 +57,9 @@ namespace WindowsFormsApplication1
             // 
             // dataMenu
             // 
+            this.dataMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.dataMergeMenu,
+            this.specialAnalysisMergeMenu});
             this.dataMenu.Name = "dataMenu";
             this.dataMenu.Text = "データ";
             // 
@@ -67,6 +72,18 @@ namespace WindowsFormsApplication1
             // 
             this.settingMenu.Name = "settingMenu";
             this.settingMenu.Text = "設定";
+            // 
+            // dataMergeMenu
+            // 
+            this.dataMergeMenu.Name = "dataMergeMenu";
+            this.dataMergeMenu.Text = "データファイルマージ";
+            this.dataMergeMenu.Click += new System.EventHandler(this.dataMergeMenu_Click);
+            // 
+            // specialAnalysisMergeMenu
+            // 
+            this.specialAnalysisMergeMenu.Name = "specialAnalysisMergeMenu";
+            this.specialAnalysisMergeMenu.Text = "別途分析ファイル読込";
+            this.specialAnalysisMergeMenu.Click += new System.EventHandler(this.specialAnalysisMergeMenu_Click);
             // 
             // label1
             // 
@@ -149,6 +166,8 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
+        private System.Windows.Forms.ToolStripMenuItem dataMergeMenu;
+        private System.Windows.Forms.ToolStripMenuItem specialAnalysisMergeMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;

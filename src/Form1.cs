@@ -219,5 +219,25 @@ namespace WindowsFormsApplication1
         {
             dataGridViewFill();
         }
+
+        //データファイルマージ
+        private void dataMergeMenu_Click(object sender, EventArgs e)
+        {
+            using (FormB1MergeData f = new FormB1MergeData() { StartPosition = FormStartPosition.CenterParent })
+            {
+                f.ShowDialog(this);
+                if (f.finInport) { dataSelectConstruction(); }
+            }
+        }
+
+        //別途分析ファイル読込
+        private void specialAnalysisMergeMenu_Click(object sender, EventArgs e)
+        {
+            using (FormC1MergeSpecialAnalysis f = new FormC1MergeSpecialAnalysis() { StartPosition = FormStartPosition.CenterParent })
+            {
+                f.ShowDialog(this);
+                if (f.finInport) { dataSelectConstruction(); }
+            }
+        }
     }
 }

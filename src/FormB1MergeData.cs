@@ -329,7 +329,6 @@ namespace WindowsFormsApplication1
                             // Only a sheet named "data" is read. Row 1 holds the headers and data
                             // starts at row 2.
                             if (!workbook.TryGetWorksheet("data", out var worksheet)) { throw new Exception("このエクセルファイルにはシート「data」がありません\nデータが入ったシートの名前は「data」にしてください"); }
-                            using (var worksheet1 = worksheet)
                             {
                                 int lastColumnNo = worksheet.LastColumnUsed().ColumnNumber();
                                 var headerText = new string[lastColumnNo];
@@ -665,23 +664,23 @@ namespace WindowsFormsApplication1
                                                 //新規追加の行数をカウント
                                                 add_row_count++;
                                             }
-                                        }
 
-                                        //管理者、処理場、測定日が重複しているかどうかを確認
-                                        string ksKey = kanrisya + "\n" + syorijou + "\n" + sokutei_dt.ToString("yyyy-MM-dd");
-                                        if (ks.Contains(ksKey))
-                                        {
-                                            //ファイル内で重複している場合
+                                            //管理者、処理場、測定日が重複しているかどうかを確認
+                                            string ksKey = kanrisya + "\n" + syorijou + "\n" + sokutei_dt.ToString("yyyy-MM-dd");
+                                            if (ks.Contains(ksKey))
+                                            {
+                                                //ファイル内で重複している場合
 
-                                            dataGridViewTemp.Rows[dataGridViewTemp.Rows.Count - 1].Cells["sokutei_dt"].Style.BackColor = errorColor;
-                                            throw new Exception(
-                                                "管理者、処理場、測定日が同じ既存のデータがファイル内に存在します" +
-                                                "\n測定日：" + sokutei_dt.ToString("yyyy-MM-dd"));
-                                        }
-                                        else
-                                        {
-                                            //ファイル内では重複していない場合
-                                            ks.Add(ksKey);
+                                                dataGridViewTemp.Rows[dataGridViewTemp.Rows.Count - 1].Cells["sokutei_dt"].Style.BackColor = errorColor;
+                                                throw new Exception(
+                                                    "管理者、処理場、測定日が同じ既存のデータがファイル内に存在します" +
+                                                    "\n測定日：" + sokutei_dt.ToString("yyyy-MM-dd"));
+                                            }
+                                            else
+                                            {
+                                                //ファイル内では重複していない場合
+                                                ks.Add(ksKey);
+                                            }
                                         }
                                     }
                                     // Rows with a stored match count as merges and the rest as
@@ -1076,7 +1075,8 @@ namespace WindowsFormsApplication1
                     }
                     catch (Exception ex)
                     {
-                        transaction.Rollback();
+                        //コミット後（晴天日判定中）の例外ではロールバックしない
+                        if (transaction.Connection != null) { transaction.Rollback(); }
                         MessageBox.Show(ex.Message);
                     }
                     finally

@@ -233,7 +233,7 @@ namespace WindowsFormsApplication1
                         // Sheet layout: B1 holds kanrisya, B2 syorijou and B3 the sampling date.
                         // Row 5 holds the analysis headers from column B on, and column A holds
                         // the item names from row 6 on.
-                        using (var sheet = sheetSpAna)
+                        var sheet = sheetSpAna;
                         {
                             string kanrisya = sheet.Cell(1, 2).Value.ToString();
                             string syorijou = sheet.Cell(2, 2).Value.ToString();
