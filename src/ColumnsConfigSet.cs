@@ -28,7 +28,7 @@ namespace WindowsFormsApplication1
                 string itemsYakuhin = ",ポリ硫酸第二鉄,塩化第二鉄,PAC,硫酸バンド,消石灰,苛性ソーダ,その他";
 
                 //基本
-                set.Add(new ColumnConfig { Name = "id", HeaderText = "ID", Width = 40, Alignment = DataGridViewContentAlignment.MiddleRight, Visible = false, dbColumnType = "INTEGER PRIMARY KEY" });
+                set.Add(new ColumnConfig { Name = "id", HeaderText = "ID", Format = "N0", Width = 40, Alignment = DataGridViewContentAlignment.MiddleRight, Visible = false, dbColumnType = "INTEGER PRIMARY KEY" });
                 set.Add(new ColumnConfig { Name = "del_flg", HeaderText = "削除", Width = 40, Alignment = DataGridViewContentAlignment.MiddleCenter, Visible = false, dbColumnType = "INTEGER" });
                 set.Add(new ColumnConfig { Name = "kanrisya", HeaderText = "管理者", Width = 100, Alignment = DataGridViewContentAlignment.MiddleLeft });
                 set.Add(new ColumnConfig { Name = "syorijou", HeaderText = "処理場", Width = 100, Alignment = DataGridViewContentAlignment.MiddleLeft });

@@ -90,7 +90,7 @@ namespace WindowsFormsApplication1
             // 
             this.AutoScaleMode = AutoScaleMode.None;
             this.BackColor = Color.WhiteSmoke;
-            this.ClientSize = new Size(440, 105);
+            this.ClientSize = new Size(460, 105);
             this.Controls.Add(this.radioButton2);
             this.Controls.Add(this.radioButton1);
             this.Controls.Add(this.button2);

@@ -88,14 +88,14 @@ namespace WindowsFormsApplication1.Tests
         {
             using (TestFolder.WithTables())
             {
-                TestFolder.Scalar("INSERT INTO suishitsu_kanri (kanrisya, syorijou, sokutei_dt, kion) VALUES ('A市', '第一', '2020-04-01 00:00:00', 10);");
+                TestFolder.Scalar("INSERT INTO suishitsu_kanri (kanrisya, syorijou, sokutei_dt, wv_pumpjou_1) VALUES ('A市', '第一', '2020-04-01 00:00:00', 100);");
                 //空行が2つあっても重複扱いにしない
                 string path = makeBook("data", new object[,] {
-                    { "測定日", "管理者", "処理場", header("kion"), header("uryou") },
-                    { new DateTime(2020, 4, 1), "A市", "第一", 12.3, 5 },
-                    { null, null, null, null, null },
-                    { null, null, null, null, null },
-                    { "2020/04/02", "A市", "第一", 11, 0 } });
+                    { "測定日", "管理者", "処理場", header("wv_pumpjou_1"), header("wv_pumpjou_2"), header("uryou") },
+                    { new DateTime(2020, 4, 1), "A市", "第一", 120, 50, 5 },
+                    { null, null, null, null, null, null },
+                    { null, null, null, null, null, null },
+                    { "2020/04/02", "A市", "第一", 80, null, 0 } });
 
                 foreach (bool systemWins in new[] { true, false })
                 {
@@ -106,10 +106,51 @@ namespace WindowsFormsApplication1.Tests
                         Assert.Empty(click(form, "button2_Click"));
                         Assert.True(form.finInport);
                     }
-                    Assert.Equal(systemWins ? 10.0 : 12.3, TestFolder.Scalar("SELECT kion FROM suishitsu_kanri WHERE sokutei_dt = '2020-04-01 00:00:00';"));
+                    Assert.Equal(systemWins ? 150.0 : 170.0, TestFolder.Scalar("SELECT wv_pumpjou_all FROM suishitsu_kanri WHERE sokutei_dt = '2020-04-01 00:00:00' AND wv_pumpjou_1 = " + (systemWins ? 100 : 120) + ";"));
                 }
-                Assert.Equal(5.0, TestFolder.Scalar("SELECT uryou FROM suishitsu_kanri WHERE sokutei_dt = '2020-04-01 00:00:00';"));
-                Assert.Equal("○", TestFolder.Scalar("SELECT seiten FROM suishitsu_kanri WHERE sokutei_dt = '2020-04-02 00:00:00' AND kion = 11;"));
+                Assert.Equal("○", TestFolder.Scalar("SELECT seiten FROM suishitsu_kanri WHERE sokutei_dt = '2020-04-02 00:00:00' AND wv_pumpjou_all = 80;"));
+            }
+        }
+
+        [Fact]
+        public void SpecialAnalysisFillsTheDaysColumns()
+        {
+            using (TestFolder.WithTables())
+            {
+                TestFolder.Scalar("INSERT INTO suishitsu_kanri (kanrisya, syorijou, sokutei_dt, bod_exbunseki_2) VALUES ('A市', '第一', '2020-04-01 00:00:00', 9);");
+                string path = makeBook("special_analysis", new object[,] {
+                    { "管理者", "A市", null }, { "処理場", "第一", null }, { "測定日", new DateTime(2020, 4, 1), null }, { null, null, null },
+                    { null, "別途分析1", "別途分析2" },
+                    { "名称", "放流口", "流入渠" },
+                    { "BOD", 3.14, null } });
+
+                using (FormC1MergeSpecialAnalysis form = new FormC1MergeSpecialAnalysis())
+                {
+                    form.Show();
+                    Assert.Empty(click(form, "button1_Click", path));
+                    Assert.Empty(click(form, "button2_Click"));
+                    Assert.True(form.finInport);
+                }
+                Assert.Equal(1L, TestFolder.Scalar("SELECT COUNT(*) FROM suishitsu_kanri WHERE name_exbunseki_1 = '放流口' AND bod_exbunseki_1 = 3.1 AND name_exbunseki_2 = '流入渠' AND bod_exbunseki_2 IS NULL;"));
+            }
+        }
+
+        [Fact]
+        public void SpecialAnalysisRefusesADayWithoutRecord()
+        {
+            using (TestFolder.WithTables())
+            {
+                string path = makeBook("special_analysis", new object[,] {
+                    { "管理者", "A市" }, { "処理場", "第一" }, { "測定日", "2020/04/01" }, { null, null },
+                    { null, "別途分析1" },
+                    { "BOD", 3 } });
+
+                using (FormC1MergeSpecialAnalysis form = new FormC1MergeSpecialAnalysis())
+                {
+                    form.Show();
+                    Assert.Equal(new[] { "システム内に管理者、処理場、測定日を同じくするデータが存在しないので読込できません" }, click(form, "button1_Click", path));
+                    Assert.False(form.Controls["button2"].Enabled);
+                }
             }
         }
     }
