@@ -32,6 +32,8 @@ namespace WindowsFormsApplication1
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.printMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.printFormSettingMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -60,13 +62,28 @@ namespace WindowsFormsApplication1
             // 
             // outputMenu
             // 
+            this.outputMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.printMenu});
             this.outputMenu.Name = "outputMenu";
             this.outputMenu.Text = "出力";
             // 
             // settingMenu
             // 
+            this.settingMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.printFormSettingMenu});
             this.settingMenu.Name = "settingMenu";
             this.settingMenu.Text = "設定";
+            // 
+            // printMenu
+            // 
+            this.printMenu.Name = "printMenu";
+            this.printMenu.Text = "帳票印刷";
+            this.printMenu.Click += new System.EventHandler(this.printMenu_Click);
+            // 
+            // printFormSettingMenu
+            // 
+            this.printFormSettingMenu.Name = "printFormSettingMenu";
+            this.printFormSettingMenu.Text = "帳票印刷列設定";
             // 
             // label1
             // 
@@ -149,6 +166,8 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
+        private System.Windows.Forms.ToolStripMenuItem printMenu;
+        private System.Windows.Forms.ToolStripMenuItem printFormSettingMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;

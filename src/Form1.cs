@@ -20,6 +20,14 @@ namespace WindowsFormsApplication1
         public Form1()
         {
             InitializeComponent();
+            //帳票ごとの列設定メニュー
+            for (int i = 1; i <= MaxSizeConfig.maxPrintForm; i++)
+            {
+                ToolStripMenuItem item = new ToolStripMenuItem("帳票" + i.ToString());
+                item.Tag = i;
+                item.Click += new EventHandler(this.printFormSettingMenu_Click);
+                printFormSettingMenu.DropDownItems.Add(item);
+            }
         }
 
         private void Form1_Load(object sender, EventArgs e)
@@ -218,6 +226,24 @@ namespace WindowsFormsApplication1
         private void monthSelect_SelectedIndexChanged(object sender, EventArgs e)
         {
             dataGridViewFill();
+        }
+
+        private void printMenu_Click(object sender, EventArgs e)
+        {
+            using (Form31PrintPreviewPrintForm form31 = new Form31PrintPreviewPrintForm())
+            {
+                form31.dataGridView1 = dataGridView1;
+                form31.comboBox1 = comboBox1;
+                form31.comboBox2 = comboBox2;
+                form31.ShowDialog();
+            }
+        }
+
+        private void printFormSettingMenu_Click(object sender, EventArgs e)
+        {
+            form7.printFormNo = (int)((ToolStripMenuItem)sender).Tag;
+            form7.preMake = false;
+            form7.ShowDialog();
         }
     }
 }
