@@ -34,6 +34,7 @@ namespace WindowsFormsApplication1
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.printMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.printFormSettingMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.seitenJudgeMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -73,6 +74,13 @@ namespace WindowsFormsApplication1
             this.printFormSettingMenu});
             this.settingMenu.Name = "settingMenu";
             this.settingMenu.Text = "設定";
+            this.settingMenu.DropDownItems.Add(this.seitenJudgeMenu);
+            // 
+            // seitenJudgeMenu
+            // 
+            this.seitenJudgeMenu.Name = "seitenJudgeMenu";
+            this.seitenJudgeMenu.Text = "晴天日判定雨量設定";
+            this.seitenJudgeMenu.Click += new System.EventHandler(this.seitenJudgeMenu_Click);
             // 
             // printMenu
             // 
@@ -168,6 +176,7 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
         private System.Windows.Forms.ToolStripMenuItem printMenu;
         private System.Windows.Forms.ToolStripMenuItem printFormSettingMenu;
+        private System.Windows.Forms.ToolStripMenuItem seitenJudgeMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;
