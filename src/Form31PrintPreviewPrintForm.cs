@@ -260,7 +260,7 @@ namespace WindowsFormsApplication1
 
                 // ダイアログの表示
             dlg.FileName = fileName + "." + extension;
-            dlg.InitialDirectory = @"%USERPROFILE%\Desktop";
+            dlg.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             dlg.Filter =  "Excel ブック(*.xlsx)|*.xlsx";
             //ダイアログの種類
             dlg.FilterIndex = 1;
@@ -291,7 +291,7 @@ namespace WindowsFormsApplication1
                 extension = fileName.Substring(fileName.Length - 5);
                 // If the last five characters are not ".xlsx", the extension is appended, e.g.
                 // "a.xls" becomes "a.xls.xlsx".
-                if (extension != ".xlsx") { fileName = fileName + ".xlsx"; }
+                if (!extension.Equals(".xlsx", StringComparison.OrdinalIgnoreCase)) { fileName = fileName + ".xlsx"; }
                
 
 
