@@ -58,6 +58,8 @@ namespace WindowsFormsApplication1
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
+			// Monoには非公開のposition・SetPositionNoInvalidateが無いので、ドラッグでの移動はしない
+			if (fInfo == null || mInfo == null) return;
 			if (e.Button == MouseButtons.Left)
 			{
 				// Drag offset is the press point minus the current point, added to the scroll
