@@ -40,7 +40,7 @@ namespace WindowsFormsApplication1.Tests
                     }
                     else if (f is FormB2MergeMethodSelect)
                     {
-                        f.Controls.OfType<RadioButton>().ElementAt(systemWins ? 1 : 0).Checked = true;
+                        f.Controls.OfType<RadioButton>().First(r => r.Text.StartsWith(systemWins ? "システム" : "ファイル")).Checked = true;
                         f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
                     }
                     else if (f.GetType().Name == "MessageBoxForm")
