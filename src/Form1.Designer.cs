@@ -35,6 +35,8 @@ namespace WindowsFormsApplication1
             this.printMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.printFormSettingMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.seitenJudgeMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.dataMergeMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.specialAnalysisMergeMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -58,6 +60,9 @@ namespace WindowsFormsApplication1
             // 
             // dataMenu
             // 
+            this.dataMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.dataMergeMenu,
+            this.specialAnalysisMergeMenu});
             this.dataMenu.Name = "dataMenu";
             this.dataMenu.Text = "データ";
             // 
@@ -92,6 +97,18 @@ namespace WindowsFormsApplication1
             // 
             this.printFormSettingMenu.Name = "printFormSettingMenu";
             this.printFormSettingMenu.Text = "帳票印刷列設定";
+            // 
+            // dataMergeMenu
+            // 
+            this.dataMergeMenu.Name = "dataMergeMenu";
+            this.dataMergeMenu.Text = "データファイルマージ";
+            this.dataMergeMenu.Click += new System.EventHandler(this.dataMergeMenu_Click);
+            // 
+            // specialAnalysisMergeMenu
+            // 
+            this.specialAnalysisMergeMenu.Name = "specialAnalysisMergeMenu";
+            this.specialAnalysisMergeMenu.Text = "別途分析ファイル読込";
+            this.specialAnalysisMergeMenu.Click += new System.EventHandler(this.specialAnalysisMergeMenu_Click);
             // 
             // label1
             // 
@@ -177,6 +194,8 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem printMenu;
         private System.Windows.Forms.ToolStripMenuItem printFormSettingMenu;
         private System.Windows.Forms.ToolStripMenuItem seitenJudgeMenu;
+        private System.Windows.Forms.ToolStripMenuItem dataMergeMenu;
+        private System.Windows.Forms.ToolStripMenuItem specialAnalysisMergeMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;
