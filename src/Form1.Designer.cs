@@ -32,6 +32,8 @@ namespace WindowsFormsApplication1
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.yearDataMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.monthlyReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -67,6 +69,18 @@ namespace WindowsFormsApplication1
             // 
             this.settingMenu.Name = "settingMenu";
             this.settingMenu.Text = "設定";
+            // 
+            // yearDataMenuItem・monthlyReportMenuItem
+            // 
+            this.yearDataMenuItem.Name = "yearDataMenuItem";
+            this.yearDataMenuItem.Text = "年度毎集計出力";
+            this.yearDataMenuItem.Click += new System.EventHandler(this.yearDataMenuItem_Click);
+            this.monthlyReportMenuItem.Name = "monthlyReportMenuItem";
+            this.monthlyReportMenuItem.Text = "月報出力";
+            this.monthlyReportMenuItem.Click += new System.EventHandler(this.monthlyReportMenuItem_Click);
+            this.outputMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.yearDataMenuItem,
+            this.monthlyReportMenuItem});
             // 
             // label1
             // 
@@ -149,6 +163,8 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
+        private System.Windows.Forms.ToolStripMenuItem yearDataMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem monthlyReportMenuItem;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;

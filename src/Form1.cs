@@ -219,5 +219,21 @@ namespace WindowsFormsApplication1
         {
             dataGridViewFill();
         }
+
+        private void yearDataMenuItem_Click(object sender, EventArgs e)
+        {
+            using (FormD4YearDataSelect form = new FormD4YearDataSelect())
+            {
+                form.ShowDialog(this);
+            }
+        }
+
+        private void monthlyReportMenuItem_Click(object sender, EventArgs e)
+        {
+            using (FormD1MonthlyReportSelect form = new FormD1MonthlyReportSelect())
+            {
+                form.ShowDialog(this);
+            }
+        }
     }
 }

@@ -1,7 +1,9 @@
+using ClosedXML.Excel;
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Data.SQLite;
+using System.IO;
 
 namespace WindowsFormsApplication1
 {
@@ -38,6 +40,7 @@ namespace WindowsFormsApplication1
             dataSelectConstruction();
             // コンボボックス2の中身を設定：前月とかが好ましい
             monthSelectConstruction(-1, -1);
+            okButtonSwitch();
         }
 
         private void button1_Click(object sender, EventArgs e)
@@ -270,6 +273,190 @@ namespace WindowsFormsApplication1
                 else { button1.Enabled = false; }
             }
             else { button1.Enabled = false; }
+        }
+
+        //--------------------------------------
+        //-　monthlyReportExportExcel：月報（1日1行と月の合計・平均）
+        //--------------------------------------
+        private void monthlyReportExportExcel()
+        {
+            SaveFileDialog sfd = new SaveFileDialog();
+
+            KanrisyaSyorijou ks = (KanrisyaSyorijou)comboBox1.SelectedItem;
+            string KANRISYA = ks.primaryKey(0);
+            string SYORIJOU = ks.primaryKey(1);
+
+            SelectableMonth sm = (SelectableMonth)comboBox2.SelectedItem;
+            int year = sm.primaryKey(0);
+            int month = sm.primaryKey(1);
+
+            if (year >= 1 && month >= 1)
+            {
+                // 対象月の範囲（月初から翌月初の前まで）
+                DateTime stDate = new DateTime(year, month, 1);
+                DateTime edDate = stDate.AddMonths(1);
+
+                string YMString = ("0000" + year.ToString()).Substring(year.ToString().Length, 4) + ("00" + month.ToString()).Substring(month.ToString().Length, 2);
+                string fileName = "月報_" + KANRISYA + "_" + SYORIJOU + "_" + YMString;
+                string ext = "xlsx";
+                sfd.FileName = fileName + "." + ext;
+                sfd.InitialDirectory = @"%USERPROFILE%\Desktop";
+
+                sfd.Filter = "Excel ブック(*.xlsx)|*.xlsx";
+                sfd.FilterIndex = 1;
+
+                sfd.Title = "月報出力";
+                sfd.RestoreDirectory = true;
+
+                sfd.OverwritePrompt = true;
+                sfd.CheckPathExists = true;
+
+                if (sfd.ShowDialog() == DialogResult.OK)
+                {
+                    FormA2ProgressSplash prgSplash = new FormA2ProgressSplash();
+                    prgSplash.Owner = this;
+                    prgSplash.Show();
+                    prgSplash.Refresh();
+
+                    prgSplash.ProgressMessage = "ファイル出力準備中";
+                    Application.DoEvents();
+
+                    fileName = sfd.FileName;
+                    ext = fileName.Substring(fileName.Length - 5);
+                    if (ext != ".xlsx")
+                    {
+                        fileName += ".xlsx";
+                    }
+
+                    try
+                    {
+                        using (var workbook = new XLWorkbook("Template/monthly_report.xlsx"))
+                        {
+                            //シート 月報
+                            void makeSheet1(XLWorkbook workbook1)
+                            {
+                                IXLWorksheet workSheet;
+                                if (workbook1.TryGetWorksheet("月報", out workSheet))
+                                {
+                                    workSheet.Cell(1, 1).SetValue(year.ToString() + "年" + month.ToString() + "月");
+                                    workSheet.Cell(1, 3).SetValue(KANRISYA + "　" + SYORIJOU);
+
+                                    // 1日が4行目、31日が34行目。A列は日付
+                                    for (DateTime date = stDate; date < edDate; date = date.AddDays(1))
+                                    {
+                                        workSheet.Cell(date.Day + 3, 1).SetValue(date);
+                                    }
+
+                                    using (var cn2 = new SQLiteConnection(DataBaseConfig.ConnectionString))
+                                    {
+                                        cn2.Open();
+                                        using (var cm2 = cn2.CreateCommand())
+                                        {
+                                            // 日毎の値（1日1行）
+                                            cm2.CommandText =
+                                                "SELECT sokutei_dt, seiten, uryou, wv_ryuunyuu, wv_houryuu " +
+                                                "FROM suishitsu_kanri " +
+                                                "WHERE del_flg IS NULL " +
+                                                "AND kanrisya=@kanrisya " +
+                                                "AND syorijou=@syorijou " +
+                                                "AND sokutei_dt>=@st " +
+                                                "AND sokutei_dt<@ed " +
+                                                "ORDER BY sokutei_dt";
+                                            cm2.Parameters.AddWithValue("@kanrisya", KANRISYA);
+                                            cm2.Parameters.AddWithValue("@syorijou", SYORIJOU);
+                                            cm2.Parameters.AddWithValue("@st", stDate.ToString("yyyy-MM-dd HH:mm:ss"));
+                                            cm2.Parameters.AddWithValue("@ed", edDate.ToString("yyyy-MM-dd HH:mm:ss"));
+                                            using (var dr = cm2.ExecuteReader())
+                                            {
+                                                while (dr.Read())
+                                                {
+                                                    int sheetMoji = DateTime.Parse(dr.GetString(0)).Day + 3;
+                                                    workSheet.Cell(sheetMoji, 2).SetValue(FunctionForDatabase.getStringOrNull(dr, 1));
+                                                    workSheet.Cell(sheetMoji, 3).SetValue(FunctionForDatabase.decConvFromDB(
+                                                        FunctionForDatabase.getDecimalOrNull(dr, 2), ColumnsConfigSet.nameToFormat("uryou")));
+                                                    workSheet.Cell(sheetMoji, 4).SetValue(FunctionForDatabase.decConvFromDB(
+                                                        FunctionForDatabase.getDecimalOrNull(dr, 3), ColumnsConfigSet.nameToFormat("wv_ryuunyuu")));
+                                                    workSheet.Cell(sheetMoji, 5).SetValue(FunctionForDatabase.decConvFromDB(
+                                                        FunctionForDatabase.getDecimalOrNull(dr, 4), ColumnsConfigSet.nameToFormat("wv_houryuu")));
+                                                }
+                                            }
+                                        }
+                                        using (var cm2 = cn2.CreateCommand())
+                                        {
+                                            // 月の合計（35行目、B列は晴天日数）と平均（36行目）
+                                            cm2.CommandText =
+                                                "SELECT SUM(CASE WHEN seiten='○' THEN 1 ELSE NULL END), " +
+                                                "SUM(uryou), SUM(wv_ryuunyuu), SUM(wv_houryuu), " +
+                                                "AVG(uryou), AVG(wv_ryuunyuu), AVG(wv_houryuu) " +
+                                                "FROM suishitsu_kanri " +
+                                                "WHERE del_flg IS NULL " +
+                                                "AND kanrisya=@kanrisya " +
+                                                "AND syorijou=@syorijou " +
+                                                "AND sokutei_dt>=@st " +
+                                                "AND sokutei_dt<@ed";
+                                            cm2.Parameters.AddWithValue("@kanrisya", KANRISYA);
+                                            cm2.Parameters.AddWithValue("@syorijou", SYORIJOU);
+                                            cm2.Parameters.AddWithValue("@st", stDate.ToString("yyyy-MM-dd HH:mm:ss"));
+                                            cm2.Parameters.AddWithValue("@ed", edDate.ToString("yyyy-MM-dd HH:mm:ss"));
+                                            using (var dr = cm2.ExecuteReader())
+                                            {
+                                                if (dr.Read())
+                                                {
+                                                    workSheet.Cell(35, 2).SetValue(FunctionForDatabase.getDecimalOrNull(dr, 0));
+                                                    string[] cols = { "uryou", "wv_ryuunyuu", "wv_houryuu" };
+                                                    for (int i = 0; i < cols.Length; ++i)
+                                                    {
+                                                        workSheet.Cell(35, 3 + i).SetValue(FunctionForDatabase.decConvFromDB(
+                                                            FunctionForDatabase.getDecimalOrNull(dr, 1 + i), ColumnsConfigSet.nameToFormat(cols[i])));
+                                                        workSheet.Cell(36, 3 + i).SetValue(FunctionForDatabase.decConvFromDB(
+                                                            FunctionForDatabase.getDecimalOrNull(dr, 4 + i), ColumnsConfigSet.nameToFormat(cols[i])));
+                                                    }
+                                                }
+                                            }
+                                        }
+                                    }
+                                    workSheet.SheetView.View = XLSheetViewOptions.PageBreakPreview;
+                                }
+                                else
+                                {
+                                    throw new Exception();
+                                }
+                            }
+
+                            prgSplash.ProgressMessage = "月報シート作成中";
+                            Application.DoEvents();
+                            makeSheet1(workbook);
+                            prgSplash.ProgressMessage = "ファイル保存中";
+                            Application.DoEvents();
+
+                            workbook.SaveAs(fileName);
+                            MessageBox.Show("月報の出力が完了しました");
+                        }
+                    }
+                    catch (DirectoryNotFoundException)
+                    {
+                        MessageBox.Show("テンプレートファイルのディレクトリがありません");
+                    }
+                    catch (FileNotFoundException)
+                    {
+                        MessageBox.Show("テンプレートファイルがありません");
+                    }
+                    catch (IOException)
+                    {
+                        MessageBox.Show("ファイルが使用中等の理由により、保存できませんでした");
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                    }
+                    finally
+                    {
+                        prgSplash.Close();
+                        prgSplash.Dispose();
+                        this.Activate();
+                    }
+                }
+            }
         }
     }
 }

@@ -42,6 +42,7 @@ namespace WindowsFormsApplication1
             // Called explicitly because dataSelectConstruction detaches its handler while filling,
             // so its selection does not build the year list.
             yearSelectConstruction();
+            okButtonSwitch();
         }
 
         //--Initializes
@@ -480,7 +481,7 @@ namespace WindowsFormsApplication1
                                         y_Wks1.Cell(rowY + 10, 4).SetValue(decNamaOc);
                                     }
                                     y_Wks1.Cell(rowY+ 11, 4).SetValue(FunctionForDatabase.decConvFromDB(FunctionForDatabase.getDecimalOrNull(rd, 10), ColumnsConfigSet.nameToFormat("ov_yojou")));
-                                    var decYojouOc = FunctionForDatabase.decConvFromDB(FunctionForDatabase.decConvFromDB(FunctionForDatabase.getDecimalOrNull(rd, 11), ColumnsConfigSet.nameToFormat("ov_yojou")), ColumnsConfigSet.nameToFormat("oc_yojou"));
+                                    var decYojouOc = FunctionForDatabase.decConvFromDB(FunctionForDatabase.getDecimalOrNull(rd, 11), ColumnsConfigSet.nameToFormat("oc_yojou"));
                                     if (decYojouOc != null)
                                     {
                                         y_Wks1.Cell(rowY + 12, 4).SetValue(decYojouOc);
@@ -701,7 +702,7 @@ namespace WindowsFormsApplication1
                         //----各濃縮機毎に分けて項目が多いため、表記を簡潔にしていることに注意
                         var nsItem = ccSet[ColumnsConfigSet.nameToIndex("type_exc1_nousyukuki_1")].Items.Split(',');
                         var nsOItem = ccSet[ColumnsConfigSet.nameToIndex("otype_nousyukuki_1")].Items.Split(',');
-                        for (int i = 1; i <= MaxSizeConfig.maxNousyukuki - 1; ++i)
+                        for (int i = 1; i <= MaxSizeConfig.maxNousyukuki; ++i)
                         {
                             using (var cmd = con.CreateCommand())
                             {
@@ -1177,7 +1178,8 @@ namespace WindowsFormsApplication1
                     {
                         // The path is relative to the current directory. The template is read into
                         // memory, and the result is written to filePath with SaveAs.
-                        using (var workbook = new XLWorkbook(@"Template\year_data.xlsx"))
+                        // Monoでは\区切りのパスのテンプレートが見つからない（File.Existsが偽）ため/区切り
+                        using (var workbook = new XLWorkbook(@"Template/year_data.xlsx"))
                         {
                             progress.ProgressMessage = "年度毎集計シート作成中";
                             Application.DoEvents();
