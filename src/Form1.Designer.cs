@@ -32,8 +32,9 @@ namespace WindowsFormsApplication1
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
-            this.yearDataMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.monthlyReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.seitenJudgeMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.yearDataMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.monthlyReportMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -64,23 +65,32 @@ namespace WindowsFormsApplication1
             // 
             this.outputMenu.Name = "outputMenu";
             this.outputMenu.Text = "出力";
+            this.outputMenu.DropDownItems.Add(this.yearDataMenu);
+            this.outputMenu.DropDownItems.Add(this.monthlyReportMenu);
+            // 
+            // yearDataMenu
+            // 
+            this.yearDataMenu.Name = "yearDataMenu";
+            this.yearDataMenu.Text = "年度毎集計出力";
+            this.yearDataMenu.Click += new System.EventHandler(this.yearDataMenu_Click);
+            // 
+            // monthlyReportMenu
+            // 
+            this.monthlyReportMenu.Name = "monthlyReportMenu";
+            this.monthlyReportMenu.Text = "月報出力";
+            this.monthlyReportMenu.Click += new System.EventHandler(this.monthlyReportMenu_Click);
             // 
             // settingMenu
             // 
             this.settingMenu.Name = "settingMenu";
             this.settingMenu.Text = "設定";
+            this.settingMenu.DropDownItems.Add(this.seitenJudgeMenu);
             // 
-            // yearDataMenuItem・monthlyReportMenuItem
+            // seitenJudgeMenu
             // 
-            this.yearDataMenuItem.Name = "yearDataMenuItem";
-            this.yearDataMenuItem.Text = "年度毎集計出力";
-            this.yearDataMenuItem.Click += new System.EventHandler(this.yearDataMenuItem_Click);
-            this.monthlyReportMenuItem.Name = "monthlyReportMenuItem";
-            this.monthlyReportMenuItem.Text = "月報出力";
-            this.monthlyReportMenuItem.Click += new System.EventHandler(this.monthlyReportMenuItem_Click);
-            this.outputMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.yearDataMenuItem,
-            this.monthlyReportMenuItem});
+            this.seitenJudgeMenu.Name = "seitenJudgeMenu";
+            this.seitenJudgeMenu.Text = "晴天日判定雨量設定";
+            this.seitenJudgeMenu.Click += new System.EventHandler(this.seitenJudgeMenu_Click);
             // 
             // label1
             // 
@@ -163,8 +173,9 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
-        private System.Windows.Forms.ToolStripMenuItem yearDataMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem monthlyReportMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem seitenJudgeMenu;
+        private System.Windows.Forms.ToolStripMenuItem yearDataMenu;
+        private System.Windows.Forms.ToolStripMenuItem monthlyReportMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;
