@@ -91,6 +91,37 @@ namespace WindowsFormsApplication1.Tests
         }
 
         [Fact]
+        public void YearDataWritesFiscalYearFigures()
+        {
+            using (TestFolder folder = TestFolder.WithTables())
+            {
+                // 5/1は削除行、処理場2は別の処理場。余剰汚泥濃度は量で重み付け：(100*0.8+300*0.95)/400=0.9125
+                TestFolder.Scalar("INSERT INTO suishitsu_kanri (kanrisya, syorijou, sokutei_dt, del_flg, seiten, wv_ryuunyuu, ov_yojou, oc_yojou, dt_nousyukuki_8) VALUES "
+                    + "('管理A','処理場1','2023-04-01 00:00:00',NULL,'○',1000,100,0.8,10),"
+                    + "('管理A','処理場1','2023-05-01 00:00:00',1,'○',5000,500,3,24),"
+                    + "('管理A','処理場1','2023-10-15 00:00:00',NULL,NULL,3000,300,0.95,14.5),"
+                    + "('管理A','処理場1','2024-03-31 00:00:00',NULL,'○',2000,NULL,NULL,NULL),"
+                    + "('管理A','処理場2','2023-04-01 00:00:00',NULL,'○',7000,100,5,24)");
+                string path = Path.Combine(folder.Path, "年度毎集計.xlsx");
+
+                Assert.Equal(new[] { "年度毎集計データの出力が完了しました" }, ClickOk(new FormD4YearDataSelect(), path));
+
+                using (XLWorkbook wb = new XLWorkbook(path))
+                {
+                    IXLWorksheet ws = wb.Worksheet("年度毎集計");
+                    Assert.Equal("2023年度", ws.Cell("A1").GetString());
+                    Assert.Equal("管理A　処理場1", ws.Cell("C1").GetString());
+                    Assert.Equal(6000.0, ws.Cell("D17").GetDouble());
+                    Assert.Equal(2000.0, ws.Cell("D18").GetDouble());
+                    Assert.Equal(3000.0, ws.Cell("D19").GetDouble());
+                    Assert.Equal(0.91, ws.Cell("D26").GetDouble());
+                    Assert.Equal(2.0, ws.Cell("K83").GetDouble());
+                    Assert.Equal(24.5, ws.Cell("K84").GetDouble());
+                }
+            }
+        }
+
+        [Fact]
         public void MonthlyReportWithoutTemplateShowsMessage()
         {
             using (TestFolder folder = TestFolder.WithTables())
