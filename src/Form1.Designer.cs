@@ -37,6 +37,8 @@ namespace WindowsFormsApplication1
             this.seitenJudgeMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.dataMergeMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.specialAnalysisMergeMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.yearDataMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.monthlyReportMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -72,6 +74,20 @@ namespace WindowsFormsApplication1
             this.printMenu});
             this.outputMenu.Name = "outputMenu";
             this.outputMenu.Text = "出力";
+            this.outputMenu.DropDownItems.Add(this.yearDataMenu);
+            this.outputMenu.DropDownItems.Add(this.monthlyReportMenu);
+            // 
+            // yearDataMenu
+            // 
+            this.yearDataMenu.Name = "yearDataMenu";
+            this.yearDataMenu.Text = "年度毎集計出力";
+            this.yearDataMenu.Click += new System.EventHandler(this.yearDataMenu_Click);
+            // 
+            // monthlyReportMenu
+            // 
+            this.monthlyReportMenu.Name = "monthlyReportMenu";
+            this.monthlyReportMenu.Text = "月報出力";
+            this.monthlyReportMenu.Click += new System.EventHandler(this.monthlyReportMenu_Click);
             // 
             // settingMenu
             // 
@@ -196,6 +212,8 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem seitenJudgeMenu;
         private System.Windows.Forms.ToolStripMenuItem dataMergeMenu;
         private System.Windows.Forms.ToolStripMenuItem specialAnalysisMergeMenu;
+        private System.Windows.Forms.ToolStripMenuItem yearDataMenu;
+        private System.Windows.Forms.ToolStripMenuItem monthlyReportMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;

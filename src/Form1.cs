@@ -287,5 +287,21 @@ namespace WindowsFormsApplication1
                 if (f.finInport) { dataSelectConstruction(); }
             }
         }
+
+        private void yearDataMenu_Click(object sender, EventArgs e)
+        {
+            using (FormD4YearDataSelect form = new FormD4YearDataSelect())
+            {
+                form.ShowDialog(this);
+            }
+        }
+
+        private void monthlyReportMenu_Click(object sender, EventArgs e)
+        {
+            using (FormD1MonthlyReportSelect form = new FormD1MonthlyReportSelect())
+            {
+                form.ShowDialog(this);
+            }
+        }
     }
 }
