@@ -33,7 +33,13 @@ namespace WindowsFormsApplication1
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.annualReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.printMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.printFormSettingMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.seitenJudgeMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.dataMergeMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.specialAnalysisMergeMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.yearDataMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.monthlyReportMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -57,15 +63,33 @@ namespace WindowsFormsApplication1
             // 
             // dataMenu
             // 
+            this.dataMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.dataMergeMenu,
+            this.specialAnalysisMergeMenu});
             this.dataMenu.Name = "dataMenu";
             this.dataMenu.Text = "データ";
             // 
             // outputMenu
             // 
             this.outputMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.annualReportMenuItem});
+            this.printMenu});
             this.outputMenu.Name = "outputMenu";
             this.outputMenu.Text = "出力";
+            this.outputMenu.DropDownItems.Add(this.yearDataMenu);
+            this.outputMenu.DropDownItems.Add(this.monthlyReportMenu);
+            this.outputMenu.DropDownItems.Add(this.annualReportMenuItem);
+            // 
+            // yearDataMenu
+            // 
+            this.yearDataMenu.Name = "yearDataMenu";
+            this.yearDataMenu.Text = "年度毎集計出力";
+            this.yearDataMenu.Click += new System.EventHandler(this.yearDataMenu_Click);
+            // 
+            // monthlyReportMenu
+            // 
+            this.monthlyReportMenu.Name = "monthlyReportMenu";
+            this.monthlyReportMenu.Text = "月報出力";
+            this.monthlyReportMenu.Click += new System.EventHandler(this.monthlyReportMenu_Click);
             // 
             // annualReportMenuItem
             // 
@@ -75,6 +99,8 @@ namespace WindowsFormsApplication1
             // 
             // settingMenu
             // 
+            this.settingMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.printFormSettingMenu});
             this.settingMenu.Name = "settingMenu";
             this.settingMenu.Text = "設定";
             this.settingMenu.DropDownItems.Add(this.seitenJudgeMenu);
@@ -84,6 +110,29 @@ namespace WindowsFormsApplication1
             this.seitenJudgeMenu.Name = "seitenJudgeMenu";
             this.seitenJudgeMenu.Text = "晴天日判定雨量設定";
             this.seitenJudgeMenu.Click += new System.EventHandler(this.seitenJudgeMenu_Click);
+            // 
+            // printMenu
+            // 
+            this.printMenu.Name = "printMenu";
+            this.printMenu.Text = "帳票印刷";
+            this.printMenu.Click += new System.EventHandler(this.printMenu_Click);
+            // 
+            // printFormSettingMenu
+            // 
+            this.printFormSettingMenu.Name = "printFormSettingMenu";
+            this.printFormSettingMenu.Text = "帳票印刷列設定";
+            // 
+            // dataMergeMenu
+            // 
+            this.dataMergeMenu.Name = "dataMergeMenu";
+            this.dataMergeMenu.Text = "データファイルマージ";
+            this.dataMergeMenu.Click += new System.EventHandler(this.dataMergeMenu_Click);
+            // 
+            // specialAnalysisMergeMenu
+            // 
+            this.specialAnalysisMergeMenu.Name = "specialAnalysisMergeMenu";
+            this.specialAnalysisMergeMenu.Text = "別途分析ファイル読込";
+            this.specialAnalysisMergeMenu.Click += new System.EventHandler(this.specialAnalysisMergeMenu_Click);
             // 
             // label1
             // 
@@ -167,7 +216,13 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
         private System.Windows.Forms.ToolStripMenuItem annualReportMenuItem;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
+        private System.Windows.Forms.ToolStripMenuItem printMenu;
+        private System.Windows.Forms.ToolStripMenuItem printFormSettingMenu;
         private System.Windows.Forms.ToolStripMenuItem seitenJudgeMenu;
+        private System.Windows.Forms.ToolStripMenuItem dataMergeMenu;
+        private System.Windows.Forms.ToolStripMenuItem specialAnalysisMergeMenu;
+        private System.Windows.Forms.ToolStripMenuItem yearDataMenu;
+        private System.Windows.Forms.ToolStripMenuItem monthlyReportMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;
