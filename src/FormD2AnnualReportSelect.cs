@@ -437,8 +437,8 @@ namespace WindowsFormsApplication1
                     {
                         // The template path is relative and is resolved against the process's
                         // current directory. The filled workbook is written to fileName by SaveAs.
-                        //Monoでは\\区切りのパスが見つからないため、Path.Combineで区切る
-                        using (var workbook = new XLWorkbook(Path.Combine("Template", "annual_report.xlsx")))
+                        // Monoでは\区切りのパスのテンプレートが見つからない（File.Existsが偽）ため/区切り
+                        using (var workbook = new XLWorkbook("Template/annual_report.xlsx"))
                         {
                             //シート1 流入水量
                             void makeSheet1(XLWorkbook workbook1)
