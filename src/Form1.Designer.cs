@@ -30,6 +30,7 @@ namespace WindowsFormsApplication1
         {
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.dataImportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
@@ -55,8 +56,16 @@ namespace WindowsFormsApplication1
             // 
             // dataMenu
             // 
+            this.dataMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.dataImportMenuItem});
             this.dataMenu.Name = "dataMenu";
             this.dataMenu.Text = "データ";
+            // 
+            // dataImportMenuItem
+            // 
+            this.dataImportMenuItem.Name = "dataImportMenuItem";
+            this.dataImportMenuItem.Text = "データインポート";
+            this.dataImportMenuItem.Click += new System.EventHandler(this.dataImportMenuItem_Click);
             // 
             // outputMenu
             // 
@@ -147,6 +156,7 @@ namespace WindowsFormsApplication1
 
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
+        private System.Windows.Forms.ToolStripMenuItem dataImportMenuItem;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
         private System.Windows.Forms.Label label1;

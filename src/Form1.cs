@@ -210,6 +210,20 @@ namespace WindowsFormsApplication1
             }
         }
 
+        /// <summary>
+        /// データインポート
+        /// </summary>
+        private void dataImportMenuItem_Click(object sender, EventArgs e)
+        {
+            Form6ImportData form6 = new Form6ImportData();
+            form6.ShowDialog(this);
+            if (form6.finInport)
+            {
+                dataSelectConstruction();
+            }
+            form6.Dispose();
+        }
+
         private void dataSelect_SelectedIndexChanged(object sender, EventArgs e)
         {
             monthSelectConstruction();

@@ -394,7 +394,6 @@ namespace WindowsFormsApplication1
                             throw new Exception("このエクセルファイルにはシート「data」がありません" + "\n" + "データが入ったシートの名前は「data」にしてください");
                         }
 
-                        using (ws)
                         {
                             var LastColumnNo = ws.LastColumnUsed().ColumnNumber();
 
@@ -432,7 +431,7 @@ namespace WindowsFormsApplication1
                             // Data below that cell in other columns is never read.
                             var LastRowNo = ws.Column(sokuteiDTNo).LastCellUsed().Address.RowNumber;
 
-                            var sokuteiDTList = new List<DateTime>();
+                            var sokuteiDTList = new List<string>();
 
                             // Row 1 holds headers. Progress counts data rows, so row 2 of a sheet
                             // ending at row 101 shows 1/100.
@@ -572,6 +571,11 @@ namespace WindowsFormsApplication1
                                         }
                                     }
                                 }
+                                else
+                                {
+                                    //取り込まない行は重複確認もしない
+                                    continue;
+                                }
 
                                 // Each row opens its own connection to look for an existing,
                                 // non-deleted row with the same pair and date.
@@ -600,9 +604,9 @@ namespace WindowsFormsApplication1
                                     }
                                 }
 
-                                // Only the date is compared here, not the pair. One file cannot
-                                // hold the same date twice, even for different plants.
-                                if (sokuteiDTList.Contains(sokuteiDT))
+                                // 管理者、処理場、測定日の組で比較する（処理場が違えば同じ日付でもよい）
+                                var sokuteiDTKey = kanrisyaInASpreadSheet + "\n" + syorijouInASpreadSheet + "\n" + sokuteiDTSTRinserted;
+                                if (sokuteiDTList.Contains(sokuteiDTKey))
                                 {
                                     dataGridViewTemp.Rows[dataGridViewTemp.Rows.Count - 1].Cells["sokutei_dt"].Style.BackColor = errorColor;
                                     throw new Exception("管理者、処理場、測定日が同じ既存のデータがファイル内に存在します" + "\n" +
@@ -610,7 +614,7 @@ namespace WindowsFormsApplication1
                                 }
                                 else
                                 {
-                                    sokuteiDTList.Add(sokuteiDT);
+                                    sokuteiDTList.Add(sokuteiDTKey);
                                 }
 
                             }
@@ -633,7 +637,6 @@ namespace WindowsFormsApplication1
                         // and import saves no settings.
                         if (wb.TryGetWorksheet("uten_judge_uryou_setting", out ws2))
                         {
-                            using (ws2)
                             {
                                 var LastColumnNo = ws2.LastColumnUsed().ColumnNumber();
 
@@ -1359,7 +1362,8 @@ namespace WindowsFormsApplication1
                     }
                     catch (Exception exc)
                     {
-                        transaction.Rollback();
+                        //コミット後（晴天日判定中）の失敗ではロールバックしない
+                        if (transaction.Connection != null) transaction.Rollback();
                         MessageBox.Show(exc.Message);
                     }
                     finally
@@ -1367,7 +1371,7 @@ namespace WindowsFormsApplication1
                         progressForm.Close();
                         progressForm.Dispose();//フォームを再利用していないので
                         this.Activate();// フォーカスがOKボタンの方へ戻らない対応
-                        conn.Clone();
+                        conn.Close();
                     }
                 }
             }
