@@ -30,9 +30,10 @@ namespace WindowsFormsApplication1
         {
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
-            this.dataImportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.dataImportMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.seitenJudgeMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.comboBox1 = new WindowsFormsApplication1.ComboBoxEx();
             this.label2 = new System.Windows.Forms.Label();
@@ -57,15 +58,15 @@ namespace WindowsFormsApplication1
             // dataMenu
             // 
             this.dataMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.dataImportMenuItem});
+            this.dataImportMenu});
             this.dataMenu.Name = "dataMenu";
             this.dataMenu.Text = "データ";
             // 
-            // dataImportMenuItem
+            // dataImportMenu
             // 
-            this.dataImportMenuItem.Name = "dataImportMenuItem";
-            this.dataImportMenuItem.Text = "データインポート";
-            this.dataImportMenuItem.Click += new System.EventHandler(this.dataImportMenuItem_Click);
+            this.dataImportMenu.Name = "dataImportMenu";
+            this.dataImportMenu.Text = "データインポート";
+            this.dataImportMenu.Click += new System.EventHandler(this.dataImportMenu_Click);
             // 
             // outputMenu
             // 
@@ -76,6 +77,13 @@ namespace WindowsFormsApplication1
             // 
             this.settingMenu.Name = "settingMenu";
             this.settingMenu.Text = "設定";
+            this.settingMenu.DropDownItems.Add(this.seitenJudgeMenu);
+            // 
+            // seitenJudgeMenu
+            // 
+            this.seitenJudgeMenu.Name = "seitenJudgeMenu";
+            this.seitenJudgeMenu.Text = "晴天日判定雨量設定";
+            this.seitenJudgeMenu.Click += new System.EventHandler(this.seitenJudgeMenu_Click);
             // 
             // label1
             // 
@@ -156,9 +164,10 @@ namespace WindowsFormsApplication1
 
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
-        private System.Windows.Forms.ToolStripMenuItem dataImportMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem dataImportMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
+        private System.Windows.Forms.ToolStripMenuItem seitenJudgeMenu;
         private System.Windows.Forms.Label label1;
         private ComboBoxEx comboBox1;
         private System.Windows.Forms.Label label2;

@@ -16,7 +16,7 @@ namespace WindowsFormsApplication1.Tests
             using (XLWorkbook wb = new XLWorkbook())
             {
                 IXLWorksheet ws = wb.AddWorksheet("data");
-                string[] head = { "測定日", "管理者", "処理場", "雨量\n[mm]", "P場1流入水量\n[m3/日]", "P場2流入水量\n[m3/日]" };
+                string[] head = { "測定日", "管理者", "処理場", "雨量\n[mm]", "P場1流入量\n[m3/日]", "P場2流入量\n[m3/日]" };
                 for (int c = 0; c < head.Length; c++) ws.Cell(1, c + 1).Value = head[c];
                 decimal[] uryou = { 0, uryouA2, 0, 0, 0, 12, 0, 0 };
                 for (int r = 0; r < 8; r++)
