@@ -259,6 +259,9 @@ namespace WindowsFormsApplication1
             //vsを無効化(ヘッダーの背景色を指定できるようにする)
             dataGridViewSetting.EnableHeadersVisualStyles = false;
 
+            //Monoでは行の高さ21だと列のフォント（9pt）の文字が描かれないため1広げる
+            dataGridViewSetting.RowTemplate.Height = 22;
+
             //テキストタイプの列を追加し設定
             dataGridViewSetting.Columns.Add(makeColumn("kanrisya", "管理者", 80, DataGridViewContentAlignment.MiddleLeft));
             dataGridViewSetting.Columns.Add(makeColumn("syorijou", "処理場", 140, DataGridViewContentAlignment.MiddleLeft));
