@@ -20,6 +20,14 @@ namespace WindowsFormsApplication1
         public Form1()
         {
             InitializeComponent();
+            //帳票ごとの列設定メニュー
+            for (int i = 1; i <= MaxSizeConfig.maxPrintForm; i++)
+            {
+                ToolStripMenuItem item = new ToolStripMenuItem("帳票" + i.ToString());
+                item.Tag = i;
+                item.Click += new EventHandler(this.printFormSettingMenu_Click);
+                printFormSettingMenu.DropDownItems.Add(item);
+            }
         }
 
         private void Form1_Load(object sender, EventArgs e)
@@ -234,6 +242,24 @@ namespace WindowsFormsApplication1
             dataGridViewFill();
         }
 
+        private void printMenu_Click(object sender, EventArgs e)
+        {
+            using (Form31PrintPreviewPrintForm form31 = new Form31PrintPreviewPrintForm())
+            {
+                form31.dataGridView1 = dataGridView1;
+                form31.comboBox1 = comboBox1;
+                form31.comboBox2 = comboBox2;
+                form31.ShowDialog();
+            }
+        }
+
+        private void printFormSettingMenu_Click(object sender, EventArgs e)
+        {
+            form7.printFormNo = (int)((ToolStripMenuItem)sender).Tag;
+            form7.preMake = false;
+            form7.ShowDialog();
+        }
+
         /// <summary>
         /// 晴天日判定雨量設定（選択中の処理場）。変更されたら晴天日を再判定する
         /// </summary>
@@ -254,6 +280,42 @@ namespace WindowsFormsApplication1
                     FunctionForDatabase.judgeSeitenUpdateDB(ks.kanrisya, ks.syorijou);
                     dataSelectConstruction();
                 }
+            }
+        }
+
+        //データファイルマージ
+        private void dataMergeMenu_Click(object sender, EventArgs e)
+        {
+            using (FormB1MergeData f = new FormB1MergeData() { StartPosition = FormStartPosition.CenterParent })
+            {
+                f.ShowDialog(this);
+                if (f.finInport) { dataSelectConstruction(); }
+            }
+        }
+
+        //別途分析ファイル読込
+        private void specialAnalysisMergeMenu_Click(object sender, EventArgs e)
+        {
+            using (FormC1MergeSpecialAnalysis f = new FormC1MergeSpecialAnalysis() { StartPosition = FormStartPosition.CenterParent })
+            {
+                f.ShowDialog(this);
+                if (f.finInport) { dataSelectConstruction(); }
+            }
+        }
+
+        private void yearDataMenu_Click(object sender, EventArgs e)
+        {
+            using (FormD4YearDataSelect form = new FormD4YearDataSelect())
+            {
+                form.ShowDialog(this);
+            }
+        }
+
+        private void monthlyReportMenu_Click(object sender, EventArgs e)
+        {
+            using (FormD1MonthlyReportSelect form = new FormD1MonthlyReportSelect())
+            {
+                form.ShowDialog(this);
             }
         }
     }
