@@ -66,7 +66,7 @@ namespace WindowsFormsApplication1.Tests
             };
             timer.Start();
             typeof(Form6ImportData).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
-            timer.Stop();
+            timer.Dispose();
             return message;
         }
 
