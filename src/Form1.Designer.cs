@@ -30,6 +30,7 @@ namespace WindowsFormsApplication1
         {
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.dataImportMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.printMenu = new System.Windows.Forms.ToolStripMenuItem();
@@ -63,10 +64,17 @@ namespace WindowsFormsApplication1
             // dataMenu
             // 
             this.dataMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.dataImportMenu,
             this.dataMergeMenu,
             this.specialAnalysisMergeMenu});
             this.dataMenu.Name = "dataMenu";
             this.dataMenu.Text = "データ";
+            // 
+            // dataImportMenu
+            // 
+            this.dataImportMenu.Name = "dataImportMenu";
+            this.dataImportMenu.Text = "データインポート";
+            this.dataImportMenu.Click += new System.EventHandler(this.dataImportMenu_Click);
             // 
             // outputMenu
             // 
@@ -205,6 +213,7 @@ namespace WindowsFormsApplication1
 
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
+        private System.Windows.Forms.ToolStripMenuItem dataImportMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
         private System.Windows.Forms.ToolStripMenuItem printMenu;
