@@ -217,6 +217,21 @@ namespace WindowsFormsApplication1
             }
         }
 
+        /// <summary>
+        /// データインポート
+        /// </summary>
+        private void dataImportMenu_Click(object sender, EventArgs e)
+        {
+            using (Form6ImportData form6 = new Form6ImportData())
+            {
+                form6.ShowDialog();
+                if (form6.finInport)
+                {
+                    dataSelectConstruction();
+                }
+            }
+        }
+
         private void dataSelect_SelectedIndexChanged(object sender, EventArgs e)
         {
             monthSelectConstruction();
