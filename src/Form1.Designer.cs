@@ -32,6 +32,7 @@ namespace WindowsFormsApplication1
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.dataImportMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.annualReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.printMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.printFormSettingMenu = new System.Windows.Forms.ToolStripMenuItem();
@@ -84,6 +85,7 @@ namespace WindowsFormsApplication1
             this.outputMenu.Text = "出力";
             this.outputMenu.DropDownItems.Add(this.yearDataMenu);
             this.outputMenu.DropDownItems.Add(this.monthlyReportMenu);
+            this.outputMenu.DropDownItems.Add(this.annualReportMenuItem);
             // 
             // yearDataMenu
             // 
@@ -96,6 +98,12 @@ namespace WindowsFormsApplication1
             this.monthlyReportMenu.Name = "monthlyReportMenu";
             this.monthlyReportMenu.Text = "月報出力";
             this.monthlyReportMenu.Click += new System.EventHandler(this.monthlyReportMenu_Click);
+            // 
+            // annualReportMenuItem
+            // 
+            this.annualReportMenuItem.Name = "annualReportMenuItem";
+            this.annualReportMenuItem.Text = "年報出力";
+            this.annualReportMenuItem.Click += new System.EventHandler(this.annualReportMenuItem_Click);
             // 
             // settingMenu
             // 
@@ -215,6 +223,7 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
         private System.Windows.Forms.ToolStripMenuItem dataImportMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
+        private System.Windows.Forms.ToolStripMenuItem annualReportMenuItem;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
         private System.Windows.Forms.ToolStripMenuItem printMenu;
         private System.Windows.Forms.ToolStripMenuItem printFormSettingMenu;

@@ -242,6 +242,14 @@ namespace WindowsFormsApplication1
             dataGridViewFill();
         }
 
+        private void annualReportMenuItem_Click(object sender, EventArgs e)
+        {
+            using (FormD2AnnualReportSelect form = new FormD2AnnualReportSelect())
+            {
+                form.ShowDialog(this);
+            }
+        }
+
         private void printMenu_Click(object sender, EventArgs e)
         {
             using (Form31PrintPreviewPrintForm form31 = new Form31PrintPreviewPrintForm())

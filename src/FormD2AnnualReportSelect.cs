@@ -56,8 +56,9 @@ namespace WindowsFormsApplication1
             yearSelectInitialize();
             dataSelectConstruction();
             // -1 asks for the default year. Both construction calls set SelectedIndex with their
-            // handlers detached, so okButtonSwitch does not run during load.
+            // handlers detached, so okButtonSwitch is called here.
             yearSelectConstruction(-1);
+            okButtonSwitch();
         }
 
         private void dataSelectInitialize()
@@ -436,7 +437,8 @@ namespace WindowsFormsApplication1
                     {
                         // The template path is relative and is resolved against the process's
                         // current directory. The filled workbook is written to fileName by SaveAs.
-                        using (var workbook = new XLWorkbook("Template\\annual_report.xlsx"))
+                        // Monoでは\区切りのパスのテンプレートが見つからない（File.Existsが偽）ため/区切り
+                        using (var workbook = new XLWorkbook("Template/annual_report.xlsx"))
                         {
                             //シート1 流入水量
                             void makeSheet1(XLWorkbook workbook1)
@@ -1060,7 +1062,7 @@ namespace WindowsFormsApplication1
                                                         // cells cleared. Rows 4 to 5 of column 4 + i cover
                                                         // columns 5 to 20.
                                                         workSheet.Range(4, 4+ i, 5, 4+ i).SetValue("");
-                                                        workSheet.Range(4, 25 + i, 5, 17 + i).SetValue("");
+                                                        workSheet.Range(4, 25 + i, 5, 25 + i).SetValue("");
                                                     }
                                                 }
                                             }
