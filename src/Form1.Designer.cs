@@ -32,7 +32,7 @@ namespace WindowsFormsApplication1
             this.dataMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.dataImportMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.outputMenu = new System.Windows.Forms.ToolStripMenuItem();
-            this.annualReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.annualReportMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.printMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.printFormSettingMenu = new System.Windows.Forms.ToolStripMenuItem();
@@ -80,12 +80,12 @@ namespace WindowsFormsApplication1
             // outputMenu
             // 
             this.outputMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.printMenu});
+            this.printMenu,
+            this.monthlyReportMenu,
+            this.annualReportMenu,
+            this.yearDataMenu});
             this.outputMenu.Name = "outputMenu";
             this.outputMenu.Text = "出力";
-            this.outputMenu.DropDownItems.Add(this.yearDataMenu);
-            this.outputMenu.DropDownItems.Add(this.monthlyReportMenu);
-            this.outputMenu.DropDownItems.Add(this.annualReportMenuItem);
             // 
             // yearDataMenu
             // 
@@ -99,19 +99,19 @@ namespace WindowsFormsApplication1
             this.monthlyReportMenu.Text = "月報出力";
             this.monthlyReportMenu.Click += new System.EventHandler(this.monthlyReportMenu_Click);
             // 
-            // annualReportMenuItem
+            // annualReportMenu
             // 
-            this.annualReportMenuItem.Name = "annualReportMenuItem";
-            this.annualReportMenuItem.Text = "年報出力";
-            this.annualReportMenuItem.Click += new System.EventHandler(this.annualReportMenuItem_Click);
+            this.annualReportMenu.Name = "annualReportMenu";
+            this.annualReportMenu.Text = "年報出力";
+            this.annualReportMenu.Click += new System.EventHandler(this.annualReportMenu_Click);
             // 
             // settingMenu
             // 
             this.settingMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.printFormSettingMenu});
+            this.printFormSettingMenu,
+            this.seitenJudgeMenu});
             this.settingMenu.Name = "settingMenu";
             this.settingMenu.Text = "設定";
-            this.settingMenu.DropDownItems.Add(this.seitenJudgeMenu);
             // 
             // seitenJudgeMenu
             // 
@@ -223,7 +223,7 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.ToolStripMenuItem dataMenu;
         private System.Windows.Forms.ToolStripMenuItem dataImportMenu;
         private System.Windows.Forms.ToolStripMenuItem outputMenu;
-        private System.Windows.Forms.ToolStripMenuItem annualReportMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem annualReportMenu;
         private System.Windows.Forms.ToolStripMenuItem settingMenu;
         private System.Windows.Forms.ToolStripMenuItem printMenu;
         private System.Windows.Forms.ToolStripMenuItem printFormSettingMenu;

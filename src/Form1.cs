@@ -217,21 +217,6 @@ namespace WindowsFormsApplication1
             }
         }
 
-        /// <summary>
-        /// データインポート
-        /// </summary>
-        private void dataImportMenu_Click(object sender, EventArgs e)
-        {
-            using (Form6ImportData form6 = new Form6ImportData())
-            {
-                form6.ShowDialog();
-                if (form6.finInport)
-                {
-                    dataSelectConstruction();
-                }
-            }
-        }
-
         private void dataSelect_SelectedIndexChanged(object sender, EventArgs e)
         {
             monthSelectConstruction();
@@ -242,7 +227,59 @@ namespace WindowsFormsApplication1
             dataGridViewFill();
         }
 
-        private void annualReportMenuItem_Click(object sender, EventArgs e)
+        //データインポート
+        private void dataImportMenu_Click(object sender, EventArgs e)
+        {
+            using (Form6ImportData form = new Form6ImportData())
+            {
+                form.ShowDialog(this);
+                if (form.finInport) { dataSelectConstruction(); }
+            }
+        }
+
+        //データファイルマージ
+        private void dataMergeMenu_Click(object sender, EventArgs e)
+        {
+            using (FormB1MergeData form = new FormB1MergeData() { StartPosition = FormStartPosition.CenterParent })
+            {
+                form.ShowDialog(this);
+                if (form.finInport) { dataSelectConstruction(); }
+            }
+        }
+
+        //別途分析ファイル読込
+        private void specialAnalysisMergeMenu_Click(object sender, EventArgs e)
+        {
+            using (FormC1MergeSpecialAnalysis form = new FormC1MergeSpecialAnalysis() { StartPosition = FormStartPosition.CenterParent })
+            {
+                form.ShowDialog(this);
+                if (form.finInport) { dataSelectConstruction(); }
+            }
+        }
+
+        //帳票印刷（一覧表と選択中の処理場・年月を渡す）
+        private void printMenu_Click(object sender, EventArgs e)
+        {
+            using (Form31PrintPreviewPrintForm form = new Form31PrintPreviewPrintForm())
+            {
+                form.dataGridView1 = dataGridView1;
+                form.comboBox1 = comboBox1;
+                form.comboBox2 = comboBox2;
+                form.ShowDialog(this);
+            }
+        }
+
+        //月報出力
+        private void monthlyReportMenu_Click(object sender, EventArgs e)
+        {
+            using (FormD1MonthlyReportSelect form = new FormD1MonthlyReportSelect())
+            {
+                form.ShowDialog(this);
+            }
+        }
+
+        //年報出力
+        private void annualReportMenu_Click(object sender, EventArgs e)
         {
             using (FormD2AnnualReportSelect form = new FormD2AnnualReportSelect())
             {
@@ -250,67 +287,7 @@ namespace WindowsFormsApplication1
             }
         }
 
-        private void printMenu_Click(object sender, EventArgs e)
-        {
-            using (Form31PrintPreviewPrintForm form31 = new Form31PrintPreviewPrintForm())
-            {
-                form31.dataGridView1 = dataGridView1;
-                form31.comboBox1 = comboBox1;
-                form31.comboBox2 = comboBox2;
-                form31.ShowDialog();
-            }
-        }
-
-        private void printFormSettingMenu_Click(object sender, EventArgs e)
-        {
-            form7.printFormNo = (int)((ToolStripMenuItem)sender).Tag;
-            form7.preMake = false;
-            form7.ShowDialog();
-        }
-
-        /// <summary>
-        /// 晴天日判定雨量設定（選択中の処理場）。変更されたら晴天日を再判定する
-        /// </summary>
-        private void seitenJudgeMenu_Click(object sender, EventArgs e)
-        {
-            KanrisyaSyorijou ks = (KanrisyaSyorijou)comboBox1.SelectedItem;
-            if (ks == null)
-            {
-                return;
-            }
-            using (Form8SettingSeitenJudge form8 = new Form8SettingSeitenJudge())
-            {
-                form8.kanrisya = ks.kanrisya;
-                form8.syorijou = ks.syorijou;
-                form8.ShowDialog();
-                if (form8.changed)
-                {
-                    FunctionForDatabase.judgeSeitenUpdateDB(ks.kanrisya, ks.syorijou);
-                    dataSelectConstruction();
-                }
-            }
-        }
-
-        //データファイルマージ
-        private void dataMergeMenu_Click(object sender, EventArgs e)
-        {
-            using (FormB1MergeData f = new FormB1MergeData() { StartPosition = FormStartPosition.CenterParent })
-            {
-                f.ShowDialog(this);
-                if (f.finInport) { dataSelectConstruction(); }
-            }
-        }
-
-        //別途分析ファイル読込
-        private void specialAnalysisMergeMenu_Click(object sender, EventArgs e)
-        {
-            using (FormC1MergeSpecialAnalysis f = new FormC1MergeSpecialAnalysis() { StartPosition = FormStartPosition.CenterParent })
-            {
-                f.ShowDialog(this);
-                if (f.finInport) { dataSelectConstruction(); }
-            }
-        }
-
+        //年度毎集計出力
         private void yearDataMenu_Click(object sender, EventArgs e)
         {
             using (FormD4YearDataSelect form = new FormD4YearDataSelect())
@@ -319,11 +296,32 @@ namespace WindowsFormsApplication1
             }
         }
 
-        private void monthlyReportMenu_Click(object sender, EventArgs e)
+        //帳票印刷列設定（起動時に作っておいたフォームを帳票番号を指定して開く）
+        private void printFormSettingMenu_Click(object sender, EventArgs e)
         {
-            using (FormD1MonthlyReportSelect form = new FormD1MonthlyReportSelect())
+            form7.printFormNo = (int)((ToolStripMenuItem)sender).Tag;
+            form7.preMake = false;
+            form7.ShowDialog(this);
+        }
+
+        //晴天日判定雨量設定（選択中の処理場）。変更されたら晴天日を再判定する
+        private void seitenJudgeMenu_Click(object sender, EventArgs e)
+        {
+            KanrisyaSyorijou ks = (KanrisyaSyorijou)comboBox1.SelectedItem;
+            if (ks == null)
             {
+                return;
+            }
+            using (Form8SettingSeitenJudge form = new Form8SettingSeitenJudge())
+            {
+                form.kanrisya = ks.kanrisya;
+                form.syorijou = ks.syorijou;
                 form.ShowDialog(this);
+                if (form.changed)
+                {
+                    FunctionForDatabase.judgeSeitenUpdateDB(ks.kanrisya, ks.syorijou);
+                    dataSelectConstruction();
+                }
             }
         }
     }
