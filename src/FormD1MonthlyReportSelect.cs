@@ -300,7 +300,7 @@ namespace WindowsFormsApplication1
                 string fileName = "月報_" + KANRISYA + "_" + SYORIJOU + "_" + YMString;
                 string ext = "xlsx";
                 sfd.FileName = fileName + "." + ext;
-                sfd.InitialDirectory = @"%USERPROFILE%\Desktop";
+                sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 
                 sfd.Filter = "Excel ブック(*.xlsx)|*.xlsx";
                 sfd.FilterIndex = 1;
