@@ -627,7 +627,6 @@ namespace WindowsFormsApplication1
                             {
                                 label1.Text = string.Format("インポートできます（{0}行）　インポートボタンを押してください", dataGridViewTemp.RowCount);//文字列展開
                                 label1.ForeColor = correctColor;
-                                button2.Enabled = true;//インポート可
                             }
                             else
                             {
@@ -778,6 +777,7 @@ namespace WindowsFormsApplication1
                     // file was read without error.
                     dataGridViewSort(dataGridViewTemp, column, true);
                     dataGridViewTemp.CurrentCell = null;
+                    button2.Enabled = true;//インポート可
                 }
                 catch (FormatException exc)
                 {

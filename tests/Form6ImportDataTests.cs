@@ -118,5 +118,27 @@ namespace WindowsFormsApplication1.Tests
                 form.Close();
             }
         }
+
+        [Fact]
+        public void SettingsSheetWithoutSyorijouIsRefused()
+        {
+            using (TestFolder folder = TestFolder.WithTables())
+            {
+                string path = makeFile(Path.Combine(folder.Path, "in.xlsx"), 20);
+                using (XLWorkbook wb = new XLWorkbook(path))
+                {
+                    wb.Worksheet("uten_judge_uryou_setting").Cell(1, 2).Value = "場所";
+                    wb.Save();
+                }
+                Form6ImportData form = new Form6ImportData();
+                form.Show();
+                string message = runWithDialogs(form, "button1_Click", path);
+
+                Assert.Equal("このエクセルファイルの設定シートには処理場の列がありません", message);
+                Assert.Equal("インポートできません。ファイルを修正するか他のファイルを選択してください", form.Controls["label1"].Text);
+                Assert.False(((Button)form.Controls["button2"]).Enabled);
+                form.Close();
+            }
+        }
     }
 }
