@@ -443,6 +443,7 @@ namespace WindowsFormsApplication1
                 {
                     MessageBox.Show("ファイルが使用中等の理由により、保存できませんでした");
                 }
+                workbook.Dispose();
                 sp.Close();
                 sp.Dispose();
                 // The splash was owned by this form, so focus is brought back here after it

@@ -337,7 +337,7 @@ namespace WindowsFormsApplication1
             OpenFileDialog ofd = new OpenFileDialog();
 
             //はじめのフォルダを指定する（デスクトップを初期に）
-            ofd.InitialDirectory = @"%USERPROFILE%\Desktop";
+            ofd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 
             //[ファイルの種類]ボックスに表示される選択肢を指定する
             ofd.Filter = @"Excel ブック(*.xlsx)|*.xlsx";

@@ -528,6 +528,7 @@ namespace WindowsFormsApplication1
                 catch (Exception exc)
                 {
                     MessageBox.Show(exc.Message);
+                    return;
                 }
 
                 // 変更が無ければインサートを行う
@@ -556,6 +557,7 @@ namespace WindowsFormsApplication1
                     catch (Exception exc)
                     {
                         MessageBox.Show(exc.Message);
+                        return;
                     }
                 }
 
@@ -606,6 +608,7 @@ namespace WindowsFormsApplication1
                 catch (Exception exc)
                 {
                     MessageBox.Show(exc.Message);
+                    return;
                 }
 
 

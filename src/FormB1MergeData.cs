@@ -291,7 +291,7 @@ namespace WindowsFormsApplication1
         private void button1_Click(object sender, EventArgs e)
         {
             OpenFileDialog data_1 = new OpenFileDialog();
-            data_1.InitialDirectory = "%USERPROFILE%\\Desktop";
+            data_1.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             data_1.Filter = "Excel ブック(*.xlsx)|*.xlsx";
             data_1.FilterIndex = 1;
             data_1.Title = "マージファイル選択";

@@ -194,7 +194,7 @@ namespace WindowsFormsApplication1
         private void button1_Click(object sender, EventArgs e)
         {
             OpenFileDialog ofd = new OpenFileDialog();
-            ofd.InitialDirectory = @"%USERPROFILE%\Desktop";
+            ofd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             ofd.Filter = "Excel ブック(*.xlsx)|*.xlsx";
             ofd.FilterIndex = 1;
             ofd.Title = "別途分析ファイル選択";
@@ -497,7 +497,8 @@ namespace WindowsFormsApplication1
                                 cm.CommandText = "SELECT id FROM suishitsu_kanri"
                                     + " WHERE kanrisya = @kanrisya"
                                     + " AND syorijou = @syorijou"
-                                    + " AND sokutei_dt = @sokutei_dt;";
+                                    + " AND sokutei_dt = @sokutei_dt"
+                                    + " AND del_flg IS NULL;";
                                 cm.Parameters.Add(new SQLiteParameter("@kanrisya", row.Cells["kanrisya"].Value));
                                 cm.Parameters.Add(new SQLiteParameter("@syorijou", row.Cells["syorijou"].Value));
                                 cm.Parameters.Add(new SQLiteParameter("@sokutei_dt", row.Cells["sokutei_dt"].Value));

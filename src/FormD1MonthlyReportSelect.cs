@@ -9,8 +9,8 @@ namespace WindowsFormsApplication1
 {
     public partial class FormD1MonthlyReportSelect : Form
     {
-        private int cYear;
-        private int cMonth;
+        private int cYear = -1;
+        private int cMonth = -1;
         private IContainer components;
         private Label label1;
         private Button button2;
@@ -117,6 +117,7 @@ namespace WindowsFormsApplication1
                                             + "(SELECT kanrisya, COUNT(kanrisya) AS ck FROM suishitsu_kanri "
                                             + "WHERE del_flg IS NULL GROUP BY kanrisya) AS t2 "
                                         + "ON t1.kanrisya = t2.kanrisya "
+                                        + "WHERE t1.del_flg IS NULL "
                                         + "GROUP BY t1.kanrisya, t1.syorijou "
                                         + "HAVING t2.ck > 0 "
                                         + "ORDER BY t2.ck DESC, COUNT(t1.syorijou) DESC";

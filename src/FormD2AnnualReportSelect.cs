@@ -105,16 +105,15 @@ namespace WindowsFormsApplication1
                 {
                     // Returns one row per kanrisya/syorijou pair. t2 counts the non-deleted rows
                     // of each kanrisya, and the inner join keeps only kanrisya that have at least
-                    // one. The outer rows are not filtered by del_flg, so a pair appears whenever
-                    // its kanrisya has live rows. Pairs are ordered by kanrisya with the most live
-                    // rows first. Within one kanrisya, the pair with the most rows comes first,
-                    // deleted rows included.
+                    // one. The outer rows are filtered by del_flg too, so a pair appears only with
+                    // live rows of its own. Pairs are ordered by kanrisya with the most live rows
+                    // first. Within one kanrisya, the pair with the most live rows comes first.
                     cm.CommandText =
                         "SELECT t1.kanrisya, t1.syorijou, t2.ck " +
                         "FROM suishitsu_kanri AS t1 " +
                         "INNER JOIN (SELECT kanrisya, COUNT(kanrisya) AS ck " +
                         "FROM suishitsu_kanri WHERE del_flg IS NULL GROUP BY kanrisya) AS t2 " +
-                        "ON t1.kanrisya = t2.kanrisya " +
+                        "ON t1.kanrisya = t2.kanrisya WHERE t1.del_flg IS NULL " +
                         "GROUP BY t1.kanrisya, t1.syorijou HAVING t2.ck > 0 " +
                         "ORDER BY t2.ck DESC, COUNT(t1.syorijou) DESC";
                     using (SQLiteDataReader dr = cm.ExecuteReader())
@@ -396,7 +395,7 @@ namespace WindowsFormsApplication1
                 string fileName = "年報_" + KANRISYA + "_" + SYORIJOU + "_" + BYNString; 
                 string ext = "xlsx";
                 sfd.FileName = fileName + "." + ext;
-                sfd.InitialDirectory = @"%USERPROFILE%\Desktop";
+                sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 
                 sfd.Filter = "Excel ブック(*.xlsx)|*.xlsx";
                 sfd.FilterIndex = 1;

@@ -79,7 +79,7 @@ namespace WindowsFormsApplication1
                     // Returns one row per manager and plant pair. Managers with more non-deleted
                     // records come first, then plants with more rows, so index 0 is the busiest
                     // pair.
-                    cmdWr.CommandText = $"SELECT t1.kanrisya, t1.syorijou, t2.ck FROM suishitsu_kanri AS t1 INNER JOIN (SELECT kanrisya, COUNT(kanrisya) AS ck FROM suishitsu_kanri WHERE del_flg IS NULL GROUP BY kanrisya) AS t2 ON t1.kanrisya = t2.kanrisya GROUP BY t1.kanrisya, t1.syorijou HAVING t2.ck > 0 ORDER BY t2.ck DESC, COUNT(t1.syorijou) DESC";
+                    cmdWr.CommandText = $"SELECT t1.kanrisya, t1.syorijou, t2.ck FROM suishitsu_kanri AS t1 INNER JOIN (SELECT kanrisya, COUNT(kanrisya) AS ck FROM suishitsu_kanri WHERE del_flg IS NULL GROUP BY kanrisya) AS t2 ON t1.kanrisya = t2.kanrisya WHERE t1.del_flg IS NULL GROUP BY t1.kanrisya, t1.syorijou HAVING t2.ck > 0 ORDER BY t2.ck DESC, COUNT(t1.syorijou) DESC";
                     using (var rdWr = cmdWr.ExecuteReader())
                     {
                         int i = 0;
@@ -1131,7 +1131,7 @@ namespace WindowsFormsApplication1
                 sfd.FileName = filePath + "." + fileEx;
 
                 //初期表示するディレクトリ
-                sfd.InitialDirectory = @"%USERPROFILE%\Desktop";
+                sfd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 
                 //[ファイルの種類]ボックスに表示される選択肢を指定する--変更不可
                 sfd.Filter = @"Excel ブック(*.xlsx)|*.xlsx";                         

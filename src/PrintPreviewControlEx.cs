@@ -15,6 +15,10 @@ namespace WindowsFormsApplication1
 	/// </summary>
 	public class PrintPreviewControlEx : PrintPreviewControl
 	{
+		//カーソルとその元のアイコンは一度だけ作り、使い回す（ハンドルが解放されないように）
+		static readonly Icon handOpenIcon = Resource1.hand_open, handCloseIcon = Resource1.hand_close;
+		static readonly Cursor handOpen = new Cursor(handOpenIcon.Handle), handClose = new Cursor(handCloseIcon.Handle);
+
 		public override Cursor Cursor
 		{
 			get
@@ -24,8 +28,7 @@ namespace WindowsFormsApplication1
 			set
 			{
 				// The assigned value is ignored; the open hand is always set.
-				Cursor c = new Cursor(Resource1.hand_open.Handle);
-				base.Cursor = c;
+				base.Cursor = handOpen;
 			}
 		}
 
@@ -78,17 +81,17 @@ namespace WindowsFormsApplication1
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			base.OnMouseDown(e);
-			Cursor.Current = new Cursor(Resource1.hand_close.Handle);
+			Cursor.Current = handClose;
 		}
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
-			Cursor.Current = new Cursor(Resource1.hand_open.Handle);
+			Cursor.Current = handOpen;
 		}
 		protected override void OnMouseHover(EventArgs e)
 		{
 			base.OnMouseHover(e);
-			Cursor.Current = new Cursor(Resource1.hand_open.Handle);
+			Cursor.Current = handOpen;
 		}
 	}
 }

@@ -117,6 +117,8 @@ namespace WindowsFormsApplication1.Tests
         {
             using (TestFolder.WithTables())
             {
+                //同じ日の削除済みの行（先に入っている）には書かない
+                TestFolder.Scalar("INSERT INTO suishitsu_kanri (kanrisya, syorijou, sokutei_dt, del_flg) VALUES ('A市', '第一', '2020-04-01 00:00:00', 1);");
                 TestFolder.Scalar("INSERT INTO suishitsu_kanri (kanrisya, syorijou, sokutei_dt, bod_exbunseki_2) VALUES ('A市', '第一', '2020-04-01 00:00:00', 9);");
                 string path = makeBook("special_analysis", new object[,] {
                     { "管理者", "A市", null }, { "処理場", "第一", null }, { "測定日", new DateTime(2020, 4, 1), null }, { null, null, null },
@@ -131,7 +133,7 @@ namespace WindowsFormsApplication1.Tests
                     Assert.Empty(click(form, "button2_Click"));
                     Assert.True(form.finInport);
                 }
-                Assert.Equal(1L, TestFolder.Scalar("SELECT COUNT(*) FROM suishitsu_kanri WHERE name_exbunseki_1 = '放流口' AND bod_exbunseki_1 = 3.1 AND name_exbunseki_2 = '流入渠' AND bod_exbunseki_2 IS NULL;"));
+                Assert.Equal(1L, TestFolder.Scalar("SELECT COUNT(*) FROM suishitsu_kanri WHERE del_flg IS NULL AND name_exbunseki_1 = '放流口' AND bod_exbunseki_1 = 3.1 AND name_exbunseki_2 = '流入渠' AND bod_exbunseki_2 IS NULL;"));
             }
         }
 
