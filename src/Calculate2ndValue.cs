@@ -36,13 +36,13 @@ namespace WindowsFormsApplication1
                 {
                     // WHERE句抽出
                     string strWhereEtc = "";
-                    string uryouName = ColumnsConfigSet.nameToFormat("uryou");
+                    string uryouFormat = ColumnsConfigSet.nameToFormat("uryou");
                     if (utenLLUryouDay0.HasValue)
                     {
                         // Each configured day adds its own condition: that date, a row with no
                         // delete flag, and rainfall at or above the threshold. The conditions are
                         // joined with OR, so rain on any single day is enough to make the day wet.
-                        strWhereEtc += "sokutei_dt='" + day0 + "' AND del_flg IS NULL AND uryou>=" + FunctionForDatabase.decConvForDB(utenLLUryouDay0, uryouName);
+                        strWhereEtc += "sokutei_dt='" + day0 + "' AND del_flg IS NULL AND uryou>=" + FunctionForDatabase.decConvForDB(utenLLUryouDay0, uryouFormat);
                     }
                     if (utenLLUryouDay1.HasValue)
                     {
@@ -52,7 +52,7 @@ namespace WindowsFormsApplication1
                         {
                             strWhereEtc += " OR ";
                         }
-                        strWhereEtc += "sokutei_dt='" + day1 + "' AND del_flg IS NULL AND uryou>=" + FunctionForDatabase.decConvForDB(utenLLUryouDay1, uryouName);
+                        strWhereEtc += "sokutei_dt='" + day1 + "' AND del_flg IS NULL AND uryou>=" + FunctionForDatabase.decConvForDB(utenLLUryouDay1, uryouFormat);
                     }
                     if (utenLLUryouDay2.HasValue)
                     {
@@ -60,7 +60,7 @@ namespace WindowsFormsApplication1
                         {
                             strWhereEtc += " OR ";
                         }
-                        strWhereEtc += "sokutei_dt='" + day2 + "' AND del_flg IS NULL AND uryou>=" + FunctionForDatabase.decConvForDB(utenLLUryouDay2, uryouName);
+                        strWhereEtc += "sokutei_dt='" + day2 + "' AND del_flg IS NULL AND uryou>=" + FunctionForDatabase.decConvForDB(utenLLUryouDay2, uryouFormat);
                     }
                     if (strWhereEtc != "")
                     {

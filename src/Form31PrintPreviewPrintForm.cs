@@ -13,7 +13,7 @@ namespace WindowsFormsApplication1
     {
         private List<int> printColumnsNo = new List<int>();
 
-        private string printFromName = "";
+        private string printFormName = "";
 
         public DataGridView dataGridView1
         {
@@ -131,7 +131,7 @@ namespace WindowsFormsApplication1
         /// Builds the list of grid column indexes to print and their total pixel width for the
         /// chosen form ("all" or "printformN"), then redraws the preview.
         /// </summary>
-        private void viewPrintPreview(string printFrom)
+        private void viewPrintPreview(string printForm)
         {
             
 
@@ -150,10 +150,10 @@ namespace WindowsFormsApplication1
             int printWidth = 0;
 
             //対象全列
-            if (printFrom=="all"){
+            if (printForm=="all"){
 
                 // "all" prints every grid column except id, kanrisya and syorijou, in grid order.
-                printFromName = "全列";
+                printFormName = "全列";
                 //対象の列のみ抽出する　帳票タイプ「全列」の場合
                 for (int columnNo = 0; columnNo < this.dataGridView1.Columns.Count; columnNo++)
                 {
@@ -171,7 +171,7 @@ namespace WindowsFormsApplication1
 
                 //対象リストIDが指定された場合は該当する印刷項目を記録する
                 //0行の日付名称を記録
-                printFromName = "帳票" + printFrom.Replace("printform", "");
+                printFormName = "帳票" + printForm.Replace("printform", "");
 
                 // Numbered forms always begin with the measurement date column, followed by the
                 // columns flagged for that form in suishitsu_kanri_setting.
@@ -181,18 +181,18 @@ namespace WindowsFormsApplication1
 
                 //対象の列のみ抽出する　印刷設定帳表の対象の帳票フォームの列を抽出
                 //列名として埋め込むため、帳票列名の形式のみ許可する
-                if (Regex.IsMatch(printFrom, @"^printform[0-9]+$"))
+                if (Regex.IsMatch(printForm, @"^printform[0-9]+$"))
                 {
                     using (SQLiteConnection connection = new SQLiteConnection(DataBaseConfig.ConnectionString))
                     {
                         connection.Open();
                         using (SQLiteCommand command = connection.CreateCommand())
                         {
-                            // printFrom has already matched ^printform[0-9]+$ at this point, so
+                            // printForm has already matched ^printform[0-9]+$ at this point, so
                             // only a column name of that form is joined into the SQL text; a value
                             // of any other form skips this query and leaves only the date column
                             // selected.
-                            command.CommandText = "SELECT column_name FROM suishitsu_kanri_setting WHERE " + printFrom + " = 1;";
+                            command.CommandText = "SELECT column_name FROM suishitsu_kanri_setting WHERE " + printForm + " = 1;";
                             using (SQLiteDataReader reader = command.ExecuteReader())
                             {
                                 while (reader.Read())
@@ -254,7 +254,7 @@ namespace WindowsFormsApplication1
                 // "04", so the result is "202304". A year or month below 1 produces "全期間" instead.
                 selectedMonth = ("0000" + reportYear.ToString()).Substring(reportYear.ToString().Length, 4) + ("00" + reportMonth.ToString()).Substring(reportMonth.ToString().Length, 2);
             }
-            string fileName = printFromName + "_" + kanrisya + "_" + syorijou + "_" + selectedMonth;
+            string fileName = printFormName + "_" + kanrisya + "_" + syorijou + "_" + selectedMonth;
             //上記を基本形に、実際の出力時に変化させる
             string extension = "xlsx";
 

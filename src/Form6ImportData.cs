@@ -838,8 +838,8 @@ namespace WindowsFormsApplication1
                 // stored value, an empty or non-numeric cell counts as a change, and so does a
                 // different number. Decimal comparison treats "10.0" in the file and a stored 10
                 // as equal.
-                var size = SyorijouConfigSet.getUtenLLUryouDay0(kanrisya, syorijou);
-                if (!size.HasValue)
+                var utenLLUryou = SyorijouConfigSet.getUtenLLUryouDay0(kanrisya, syorijou);
+                if (!utenLLUryou.HasValue)
                 {
                     if (!string.IsNullOrEmpty(lluryouDay0))
                     {
@@ -856,8 +856,8 @@ namespace WindowsFormsApplication1
                 }
 
                 decimal lluryouDay1Dec;
-                size = SyorijouConfigSet.getUtenLLUryouDay1(kanrisya, syorijou);
-                if (!size.HasValue)
+                utenLLUryou = SyorijouConfigSet.getUtenLLUryouDay1(kanrisya, syorijou);
+                if (!utenLLUryou.HasValue)
                 {
                     if (!string.IsNullOrEmpty(lluryouDay1))
                     {
@@ -874,8 +874,8 @@ namespace WindowsFormsApplication1
                 }
 
                 decimal lluryouDay2Dec;
-                size = SyorijouConfigSet.getUtenLLUryouDay2(kanrisya, syorijou);
-                if (!size.HasValue)
+                utenLLUryou = SyorijouConfigSet.getUtenLLUryouDay2(kanrisya, syorijou);
+                if (!utenLLUryou.HasValue)
                 {
                     if (!string.IsNullOrEmpty(lluryouDay2))
                     {
@@ -1240,15 +1240,15 @@ namespace WindowsFormsApplication1
                                                 if (item.calculatedDecimal)
                                                 {
                                                     string calcedTemp = null;
-                                                    decimal? args = Calculate2ndValue.calc2ndDecimal(tempRow.Cells["kanrisya"].Value.ToString(),
+                                                    decimal? calcVal = Calculate2ndValue.calc2ndDecimal(tempRow.Cells["kanrisya"].Value.ToString(),
                                                                                                      tempRow.Cells["syorijou"].Value.ToString(),
                                                                                                      item.Name, tempRow);
 
-                                                    args = FunctionForDatabase.decConvForDB(args, item.Format);
+                                                    calcVal = FunctionForDatabase.decConvForDB(calcVal, item.Format);
 
-                                                    if (args != null)
+                                                    if (calcVal != null)
                                                     {
-                                                        calcedTemp = args.ToString();
+                                                        calcedTemp = calcVal.ToString();
                                                     }
 
                                                     temp = calcedTemp;
@@ -1287,8 +1287,8 @@ namespace WindowsFormsApplication1
                                                             {
                                                                 // Numbers are passed through decConvForDB with the
                                                                 // column's Format before being stored as text.
-                                                                decimal? args = FunctionForDatabase.decConvForDB(num, item.Format);
-                                                                numStrTemp = args.ToString();
+                                                                decimal? numConv = FunctionForDatabase.decConvForDB(num, item.Format);
+                                                                numStrTemp = numConv.ToString();
                                                             }
 
                                                             temp = numStrTemp;

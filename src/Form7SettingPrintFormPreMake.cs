@@ -148,8 +148,8 @@ namespace WindowsFormsApplication1
                 // xPos 731.
                 if (inputTabNo < 0) { inputTabNo = 14; }
                 int inputTabPageNo = (inputTabNo / 10) - 1;
-                int yPosNo = (inputTabNo - (inputTabPageNo + 1) * 10 - 1);
-                int xPos = (yPosNo) * 242 + 5;
+                int xPosNo = (inputTabNo - (inputTabPageNo + 1) * 10 - 1);
+                int xPos = (xPosNo) * 242 + 5;
 
                 // Check Box
                 CheckBox cb = new CheckBox();
@@ -176,37 +176,37 @@ namespace WindowsFormsApplication1
             //
             // Up/Down button
             //
-            Button button1 = new Button();
-            button1.Name = "buttonS1"; // up
-            button1.Size = new Size(30, 20);
-            button1.Location = new Point(940, 580);
-            button1.Font = new Font("Meiryo UI", 9, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128)));
-            button1.TextAlign = ContentAlignment.BottomCenter;
-            button1.Text = "1";
-            button1.TabStop = false;
+            Button buttonS1 = new Button();
+            buttonS1.Name = "buttonS1"; // up
+            buttonS1.Size = new Size(30, 20);
+            buttonS1.Location = new Point(940, 580);
+            buttonS1.Font = new Font("Meiryo UI", 9, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128)));
+            buttonS1.TextAlign = ContentAlignment.BottomCenter;
+            buttonS1.Text = "1";
+            buttonS1.TabStop = false;
             // These buttons start hidden. tabViewSetting shows them when a tab change lands on a
             // scrolling page.
-            button1.Visible = false;
-            button1.Click += (sender, args) =>
+            buttonS1.Visible = false;
+            buttonS1.Click += (sender, args) =>
             {
                 tabPageScroll(0, sender, args);
             };
-            this.Controls.Add(button1); // Formに追加
+            this.Controls.Add(buttonS1); // Formに追加
 
-            Button button2 = new Button();
-            button2.Name = "buttonS2";// down
-            button2.Size = new Size(30, 20);
-            button2.Location = new Point(970, 580);
-            button2.Font = new Font("Meiryo UI", 9, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128)));
-            button2.TextAlign = ContentAlignment.BottomCenter;
-            button2.Text = "2";
-            button2.TabStop = false;
-            button2.Visible = false;
-            button2.Click += (sender, args) =>
+            Button buttonS2 = new Button();
+            buttonS2.Name = "buttonS2";// down
+            buttonS2.Size = new Size(30, 20);
+            buttonS2.Location = new Point(970, 580);
+            buttonS2.Font = new Font("Meiryo UI", 9, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128)));
+            buttonS2.TextAlign = ContentAlignment.BottomCenter;
+            buttonS2.Text = "2";
+            buttonS2.TabStop = false;
+            buttonS2.Visible = false;
+            buttonS2.Click += (sender, args) =>
             {
                 tabPageScroll(486, sender, args);
             };
-            this.Controls.Add(button2); // Formに追加
+            this.Controls.Add(buttonS2); // Formに追加
         }
 
         private void inputTabChanged(object sender, EventArgs e)

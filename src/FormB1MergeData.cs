@@ -290,16 +290,16 @@ namespace WindowsFormsApplication1
         //ファイル選択ボタン
         private void button1_Click(object sender, EventArgs e)
         {
-            OpenFileDialog data_1 = new OpenFileDialog();
-            data_1.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            data_1.Filter = "Excel ブック(*.xlsx)|*.xlsx";
-            data_1.FilterIndex = 1;
-            data_1.Title = "マージファイル選択";
-            data_1.RestoreDirectory = true;
-            data_1.CheckFileExists = true;
-            data_1.CheckPathExists = true;
+            OpenFileDialog ofd = new OpenFileDialog();
+            ofd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            ofd.Filter = "Excel ブック(*.xlsx)|*.xlsx";
+            ofd.FilterIndex = 1;
+            ofd.Title = "マージファイル選択";
+            ofd.RestoreDirectory = true;
+            ofd.CheckFileExists = true;
+            ofd.CheckPathExists = true;
 
-            if (data_1.ShowDialog() == DialogResult.OK)
+            if (ofd.ShowDialog() == DialogResult.OK)
             {
                 // The grid is cleared of any earlier preview, and button2 stays disabled until
                 // this file passes every check.
@@ -307,11 +307,11 @@ namespace WindowsFormsApplication1
 
                 int rowNo1;
 
-                label6.Text = data_1.FileName;
+                label6.Text = ofd.FileName;
 
                 button2.Enabled = false;
 
-                if (!string.IsNullOrEmpty(data_1.FileName) && File.Exists(data_1.FileName))
+                if (!string.IsNullOrEmpty(ofd.FileName) && File.Exists(ofd.FileName))
                 {
                     FormA2ProgressSplash formA2ProgressSplash = new FormA2ProgressSplash();
                     formA2ProgressSplash.Owner = this;
@@ -323,7 +323,7 @@ namespace WindowsFormsApplication1
                     {
                         // With FileShare.ReadWrite the workbook can be read while another program
                         // has it open for writing.
-                        using (var file = new FileStream(data_1.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                        using (var file = new FileStream(ofd.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                         using (var workbook = new XLWorkbook(file, XLEventTracking.Disabled))
                         {
                             // Only a sheet named "data" is read. Row 1 holds the headers and data
@@ -892,7 +892,7 @@ namespace WindowsFormsApplication1
                             {
                                 //ccSet.Countを分割して全部書いていく。
 
-                                int partCount = 900;//分割数
+                                int partSize = 900;//1パーツの列数
 
                                 int partNo;//パーツNo
                                 // The number of parts is floor(Count / 900) + 1. For example,
@@ -901,7 +901,7 @@ namespace WindowsFormsApplication1
                                 // Count is an exact multiple of 900, the last part breaks at once
                                 // and pNo stays 0.
                                 for (partNo = 0;
-                                    partNo <= (int)Math.Floor((decimal)ccSet.Count / (decimal)partCount);
+                                    partNo <= (int)Math.Floor((decimal)ccSet.Count / (decimal)partSize);
                                     partNo++)
                                 {
                                     int pNo = 0;
@@ -920,12 +920,12 @@ namespace WindowsFormsApplication1
                                             command.Parameters.Add(new SQLiteParameter("@input_dt", input_dt));
                                             pNo++;
                                         }
-                                        for (int part_ccSetIndex = 1; part_ccSetIndex <= partCount; part_ccSetIndex++)
+                                        for (int part_ccSetIndex = 1; part_ccSetIndex <= partSize; part_ccSetIndex++)
                                         {
                                             //最後のパーツの途中でループ脱出
-                                            if (partNo * partCount + part_ccSetIndex >= ccSet.Count) { break; }
+                                            if (partNo * partSize + part_ccSetIndex >= ccSet.Count) { break; }
 
-                                            ColumnConfig pcc = ccSet[partNo * partCount + part_ccSetIndex];
+                                            ColumnConfig pcc = ccSet[partNo * partSize + part_ccSetIndex];
                                             string val = null;
 
                                             //管理者・処理場・測定日・データ入力日は除外

@@ -264,14 +264,14 @@ namespace WindowsFormsApplication1
                                         // disabled.
                                         if (cBYear == -1)
                                         {
-                                            // nowMonthCount holds a year, one before the current
+                                            // defBYear holds a year, one before the current
                                             // fiscal year. In June 2024 it is 2023. In February
                                             // 2024 the current fiscal year is 2023, so it becomes
                                             // 2022. Either way it is the last fiscal year that has
                                             // fully ended.
-                                            int nowMonthCount = DateTime.Now.Year - 1;
-                                            if (DateTime.Now.Month < 4) nowMonthCount--;
-                                            if (bdt.Year == nowMonthCount)
+                                            int defBYear = DateTime.Now.Year - 1;
+                                            if (DateTime.Now.Month < 4) defBYear--;
+                                            if (bdt.Year == defBYear)
                                             {
                                                 index = rec;
                                             }

@@ -964,8 +964,8 @@ namespace WindowsFormsApplication1
                                 {
                                     if (rd.Read())
                                     {
-                                        string txtNsK = FunctionForDatabase.getStringOrNull(rd, 0);
-                                        y_Wks1.Cell(rowY+2, 3+i).SetValue(txtNsK);
+                                        string txtDsK = FunctionForDatabase.getStringOrNull(rd, 0);
+                                        y_Wks1.Cell(rowY+2, 3+i).SetValue(txtDsK);
                                     }
                                 }
                             }

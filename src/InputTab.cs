@@ -37,17 +37,17 @@ namespace WindowsFormsApplication1
                 //1-4、5-8のように4つずつ区切り、最終タブの終わりの文字列は上限の値とする
                 for (int i = 1; i <= MaxSizeConfig.maxHannoutank; i += 4)
                 {
-                    string Graveyard = "反応T" + i.ToString();
+                    string tabName = "反応T" + i.ToString();
                     // Clamps the last tab's upper bound to the maximum instead of i + 3.
                     if (MaxSizeConfig.maxHannoutank < i + 3)
                     {
-                        Graveyard += "-" + MaxSizeConfig.maxHannoutank.ToString();
+                        tabName += "-" + MaxSizeConfig.maxHannoutank.ToString();
                     }
                     else
                     {
-                        Graveyard += "-" + (i + 3).ToString();
+                        tabName += "-" + (i + 3).ToString();
                     }
-                    inputTabConfigList.Add(System.Tuple.Create<string, string>(Graveyard, ""));
+                    inputTabConfigList.Add(System.Tuple.Create<string, string>(tabName, ""));
                 }
 
 
@@ -57,16 +57,16 @@ namespace WindowsFormsApplication1
                 // Same four-per-tab grouping as the tanks, using the thickener maximum.
                 for (int i = 1; i <= MaxSizeConfig.maxNousyukuki; i += 4)
                 {
-                    string Sokutei = "濃縮設備" + i.ToString();
+                    string tabName = "濃縮設備" + i.ToString();
                     if (MaxSizeConfig.maxNousyukuki < i + 3)
                     {
-                        Sokutei += "-" + MaxSizeConfig.maxNousyukuki.ToString();
+                        tabName += "-" + MaxSizeConfig.maxNousyukuki.ToString();
                     }
                     else
                     {
-                        Sokutei += "-" + (i + 3).ToString();
+                        tabName += "-" + (i + 3).ToString();
                     }
-                    inputTabConfigList.Add(System.Tuple.Create<string, string>(Sokutei, ""));
+                    inputTabConfigList.Add(System.Tuple.Create<string, string>(tabName, ""));
                 }
                 
                 inputTabConfigList.Add(System.Tuple.Create<string, string>("汚泥消化", ""));
@@ -74,16 +74,16 @@ namespace WindowsFormsApplication1
                 // Same four-per-tab grouping as the tanks, using the dewatering unit maximum.
                 for (int i = 1; i <= MaxSizeConfig.maxDassuiki; i += 4)
                 {
-                    string Taraimawasi = "脱水設備" + i.ToString();
+                    string tabName = "脱水設備" + i.ToString();
                     if (MaxSizeConfig.maxDassuiki < i + 3)
                     {
-                        Taraimawasi += "-" + MaxSizeConfig.maxDassuiki.ToString();
+                        tabName += "-" + MaxSizeConfig.maxDassuiki.ToString();
                     }
                     else
                     {
-                        Taraimawasi += "-" + (i + 3).ToString();
+                        tabName += "-" + (i + 3).ToString();
                     }
-                    inputTabConfigList.Add(System.Tuple.Create<string, string>(Taraimawasi, ""));
+                    inputTabConfigList.Add(System.Tuple.Create<string, string>(tabName, ""));
                 }
 
                 inputTabConfigList.Add(System.Tuple.Create<string, string>("汚泥等搬出", ""));
