@@ -690,10 +690,10 @@ namespace WindowsFormsApplication1
 
                 // wv_kani is subtracted from the flow, and the remaining flow must be positive. A
                 // missing wv_kani counts as 0.
-                if (r2 != null && r3 != null && (decimal)r3 - (decimal)(r4 ?? 0) > 0)
+                if (r2 != null && r3 != null && (decimal)r3 - (r4 ?? 0) > 0)
                 {
                     // Example: 36000 / (50000 − 2000) = 0.75.
-                    decimal dBun = (decimal)r2 / ((decimal)r3 - (decimal)(r4 ?? 0));
+                    decimal dBun = (decimal)r2 / ((decimal)r3 - (r4 ?? 0));
                     dBun = ColumnsConfigSet.roundingByName(dBun, ccName);
 
                     dRes = dBun;
@@ -721,11 +721,11 @@ namespace WindowsFormsApplication1
 
                 decimal? r4 = calc2ndGetDgv1RowCell("wv_kani", dgv1Row, ccSet);
 
-                if (r2 != null && r3 != null && (decimal)r3 - (decimal)(r4 ?? 0) > 0)
+                if (r2 != null && r3 != null && (decimal)r3 - (r4 ?? 0) > 0)
                 {
                     // Same divisor as above; × 24 turns days into hours. Example: 12000 / 48000 ×
                     // 24 = 6.
-                    decimal dBun = (decimal)r2 / ((decimal)r3 - (decimal)(r4 ?? 0)) * 24;
+                    decimal dBun = (decimal)r2 / ((decimal)r3 - (r4 ?? 0)) * 24;
                     dBun = ColumnsConfigSet.roundingByName(dBun, ccName);
 
                     dRes = dBun;

@@ -95,7 +95,7 @@ namespace WindowsFormsApplication1
         private void drawDatalistRow(Graphics g, Font font, int rowNo, RectangleF m, float y, float height)
         {
             DataGridView dgv = PrintContainer.dataGridView1;
-            float scale = (float)m.Width / PrintContainer.printWidth;
+            float scale = m.Width / PrintContainer.printWidth;
             float x = m.Left;
             using (StringFormat sf = new StringFormat())
             {

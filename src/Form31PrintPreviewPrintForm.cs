@@ -332,7 +332,7 @@ namespace WindowsFormsApplication1
                     row = rowno + 2;
                     cln = 0;
                     progress = progress + progress_delta;
-                    if (progress >= (decimal)10)
+                    if (progress >= 10)
                     {
                         // The shown percentage is rounded to tens: at row 25 of 250 it is
                         // Math.Round(25 / 250 * 10) * 10 = 10%.
@@ -348,7 +348,7 @@ namespace WindowsFormsApplication1
                         cln = cln + 1;
 
                         string columnAlignment = this.dataGridView1.Columns[columno].DefaultCellStyle.Alignment.ToString();
-                        string columnFormat = this.dataGridView1.Columns[columno].DefaultCellStyle.Format.ToString();
+                        string columnFormat = this.dataGridView1.Columns[columno].DefaultCellStyle.Format;
                         string setValue = this.dataGridView1.Rows[rowno].Cells[columno].Value.ToString();
                         DateTime dt;
                         decimal dc;

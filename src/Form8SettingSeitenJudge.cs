@@ -475,15 +475,15 @@ namespace WindowsFormsApplication1
             // not empty, so zero is stored as zero.
             var tenDay0 = (string.IsNullOrEmpty(((TextBox)nudDay0.Controls[1]).Text))
                 ? null
-                : decConvForDB((decimal?)(nudDay0.Value), format);
+                : decConvForDB(nudDay0.Value, format);
             var nudDay1 = (NumericUpDownEx)this.Controls[("nud_d" + "1")];
             var tenDay1 = (string.IsNullOrEmpty(((TextBox)nudDay1.Controls[1]).Text))
                 ? null
-                : decConvForDB((decimal?)(nudDay1.Value), format);
+                : decConvForDB(nudDay1.Value, format);
             var nudDay2 = (NumericUpDownEx)this.Controls[("nud_d" + "2")];
             var tenDay2 = (string.IsNullOrEmpty(((TextBox)nudDay2.Controls[1]).Text))
                 ? null
-                : decConvForDB((decimal?)(nudDay2.Value), format);
+                : decConvForDB(nudDay2.Value, format);
 
             // DBへ設定する
             int rowChanged = 0;

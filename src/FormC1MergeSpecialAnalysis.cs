@@ -225,15 +225,14 @@ namespace WindowsFormsApplication1
                     using (var stream = new FileStream(ofd.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     using (var xlbook = new XLWorkbook(stream, XLEventTracking.Disabled))
                     {
-                        IXLWorksheet sheetSpAna;
-                        if (!xlbook.TryGetWorksheet("special_analysis", out sheetSpAna))
+                        IXLWorksheet sheet;
+                        if (!xlbook.TryGetWorksheet("special_analysis", out sheet))
                         {
                             throw new Exception("このエクセルファイルにはシート「special_analysis」がありません" + "\n" + "データが入ったシートの名前は「special_analysis」にしてください");
                         }
                         // Sheet layout: B1 holds kanrisya, B2 syorijou and B3 the sampling date.
                         // Row 5 holds the analysis headers from column B on, and column A holds
                         // the item names from row 6 on.
-                        var sheet = sheetSpAna;
                         {
                             string kanrisya = sheet.Cell(1, 2).Value.ToString();
                             string syorijou = sheet.Cell(2, 2).Value.ToString();

@@ -526,8 +526,7 @@ namespace WindowsFormsApplication1
                                                 // month before the fiscal year, and cnt counts
                                                 // months from there. April is therefore 1 and the
                                                 // following March is 12.
-                                                DateTime cDate = DateTime.Parse(stBYSTR);
-                                                DateTime rDate = cDate.AddMonths(-1);
+                                                DateTime rDate = DateTime.Parse(stBYSTR).AddMonths(-1);
                                                 int cnt = 0;
                                                 while (dr.Read())
                                                 {
@@ -670,8 +669,7 @@ namespace WindowsFormsApplication1
                                             cm2.Parameters.AddWithValue("@syorijou", SYORIJOU);
                                             using (var dr = cm2.ExecuteReader())
                                             {
-                                                DateTime cDate = DateTime.Parse(stBYSTR);
-                                                DateTime rDate = cDate.AddMonths(-1);
+                                                DateTime rDate = DateTime.Parse(stBYSTR).AddMonths(-1);
                                                 int cnt = 0;
                                                 while (dr.Read())
                                                 {
@@ -920,8 +918,7 @@ namespace WindowsFormsApplication1
                                             cm2.Parameters.AddWithValue("@syorijou", SYORIJOU);
                                             using (var dr = cm2.ExecuteReader())
                                             {
-                                                DateTime cDate = DateTime.Parse(stBYSTR);
-                                                DateTime rDate = cDate.AddMonths(-1);
+                                                DateTime rDate = DateTime.Parse(stBYSTR).AddMonths(-1);
                                                 int cnt = 0;
                                                 while (dr.Read())
                                                 {
@@ -1101,8 +1098,7 @@ namespace WindowsFormsApplication1
                                             cm2.Parameters.AddWithValue("@syorijou", SYORIJOU);
                                             using (var dr = cm2.ExecuteReader())
                                             {
-                                                DateTime cDate = DateTime.Parse(stBYSTR);
-                                                DateTime rDate = cDate.AddMonths(-1);
+                                                DateTime rDate = DateTime.Parse(stBYSTR).AddMonths(-1);
                                                 int cnt = 0;
                                                 while (dr.Read())
                                                 {
@@ -2149,8 +2145,7 @@ namespace WindowsFormsApplication1
                                             cm2.Parameters.AddWithValue("@syorijou", SYORIJOU);
                                             using (var dr = cm2.ExecuteReader())
                                             {
-                                                DateTime cDate = DateTime.Parse(stBYSTR);
-                                                DateTime rDate = cDate.AddMonths(-1);
+                                                DateTime rDate = DateTime.Parse(stBYSTR).AddMonths(-1);
                                                 int cnt = 0;
                                                 while (dr.Read())
                                                 {
