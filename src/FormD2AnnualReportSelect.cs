@@ -597,7 +597,7 @@ namespace WindowsFormsApplication1
                                         // Sixteen pumpjou slots. Each gets the most recent
                                         // non-empty name recorded for it within the fiscal year. A
                                         // name changed mid-year therefore shows the later one.
-                                        for (int i = 1; i <= 16; i++)
+                                        for (int i = 1; i <= MaxSizeConfig.maxPumpjou; i++)
                                         {
                                             using (var cm2 = cn2.CreateCommand())
                                             {
@@ -653,7 +653,7 @@ namespace WindowsFormsApplication1
                                             // indexes.
                                             cm2.CommandText =
                                                 "SELECT STRFTIME(\'%Y%m\', sokutei_dt), SUM(ee_juden)";
-                                            for (int i = 1; i <= 16; i++)
+                                            for (int i = 1; i <= MaxSizeConfig.maxPumpjou; i++)
                                             {
                                                 cm2.CommandText += ", SUM(ee_pumpjou_" + i + ")";
                                             }
@@ -687,7 +687,7 @@ namespace WindowsFormsApplication1
                                                     // column 26, and pump 16 from index 17 into column
                                                     // 41. ee_juden sits just before them in column 25.
                                                     int st = 25; int arg = 1;
-                                                    for (int i = 1; i <= 16; i++)
+                                                    for (int i = 1; i <= MaxSizeConfig.maxPumpjou; i++)
                                                     {
                                                         // Every pump uses the format configured for
                                                         // ee_pumpjou_1.
@@ -726,7 +726,7 @@ namespace WindowsFormsApplication1
                                         // Same pump-name lookup as makeSheet2. The name goes to
                                         // row 24, column 26 + i (27 to 42), the columns that the
                                         // v_hao_pumpjou figures use further down.
-                                        for (int i = 1; i <= 16; i++)
+                                        for (int i = 1; i <= MaxSizeConfig.maxPumpjou; i++)
                                         {
                                             using (var cm2 = cn2.CreateCommand())
                                             {
@@ -1028,7 +1028,7 @@ namespace WindowsFormsApplication1
 
                                         // Pump names for this sheet go to row 4, column 25 + i,
                                         // the columns that the v_lo_pumpjou figures use below.
-                                        for (int i = 1; i <= 16; i++)
+                                        for (int i = 1; i <= MaxSizeConfig.maxPumpjou; i++)
                                         {
                                             using (var cm2 = cn2.CreateCommand())
                                             {
@@ -1080,7 +1080,7 @@ namespace WindowsFormsApplication1
                                             cm2.CommandText =
                                                 "SELECT STRFTIME(\'%Y%m\', sokutei_dt), SUM(v_lo_kanri), SUM(v_lo_jikahatsu), SUM(v_lo_syouka)";
 
-                                            for (int i = 1; i <= 16; i++)
+                                            for (int i = 1; i <= MaxSizeConfig.maxPumpjou; i++)
                                             {
                                                 cm2.CommandText += ", SUM(v_lo_pumpjou_" + i + ")";
                                             }
@@ -1124,7 +1124,7 @@ namespace WindowsFormsApplication1
                                                     // index 19 into column 41.
                                                     int st = 25;
                                                     int arg = 3;
-                                                    for(int i = 1; i <= 16; i++)
+                                                    for(int i = 1; i <= MaxSizeConfig.maxPumpjou; i++)
                                                     {
                                                         workSheet.Cell(sheetMoji, st + i).SetValue(FunctionForDatabase.decConvFromDB(
                                                             FunctionForDatabase.getDecimalOrNull(dr,arg+i), ColumnsConfigSet.nameToFormat("v_lo_pumpjou_1")));
@@ -2076,7 +2076,7 @@ namespace WindowsFormsApplication1
                                         // non-empty name in the year. The name goes to row 4,
                                         // column 30 + i (31 to 34), the columns that
                                         // tt_syoukatank_i fills below.
-                                        for (int i = 1; i <= 4; i++)
+                                        for (int i = 1; i <= MaxSizeConfig.maxSyoukatank; i++)
                                         {
                                             using (var cm2 = cn2.CreateCommand())
                                             {
@@ -2126,7 +2126,7 @@ namespace WindowsFormsApplication1
                                                 "SELECT STRFTIME(\'%Y%m\', sokutei_dt), SUM(ov_syouka_input), " +
                                                 "AVG(oc_syouka_input), AVG(oy_syouka_input), SUM(ov_syouka_output), " +
                                                 "AVG(oc_syouka_output), AVG(oy_syouka_output)";
-                                            for (int i = 1; i <= 4; i++)
+                                            for (int i = 1; i <= MaxSizeConfig.maxSyoukatank; i++)
                                             {
                                                 cm2.CommandText += ", AVG(tt_syoukatank_" + i + ")";
                                             }
@@ -2175,7 +2175,7 @@ namespace WindowsFormsApplication1
                                                     // index 10 into column 34.
                                                     int st = 30;
                                                     int arg = 6;
-                                                    for (int i = 1; i <= 4; i++)
+                                                    for (int i = 1; i <= MaxSizeConfig.maxSyoukatank; i++)
                                                     {
                                                         workSheet.Cell(sheetMoji, st + i).SetValue(FunctionForDatabase.decConvFromDB(
                                                             FunctionForDatabase.getDecimalOrNull(dr, arg + i), ColumnsConfigSet.nameToFormat("tt_syoukatank_1")));
@@ -2502,7 +2502,7 @@ namespace WindowsFormsApplication1
                                         // Nousyukuki 1 to 8 land in rows 4 to 11 and dassuiki 1 to
                                         // 8 in rows 12 to 19, all in column 3.
                                         int stRow = 3;
-                                        for (int i = 1; i <= 8; i++)
+                                        for (int i = 1; i <= MaxSizeConfig.maxNousyukuki; i++)
                                         {
                                             stRow++;
                                             using (var cm2 = cn2.CreateCommand())
@@ -2538,7 +2538,7 @@ namespace WindowsFormsApplication1
                                             }
                                         }
 
-                                        for (int i = 1; i <= 8; i++)
+                                        for (int i = 1; i <= MaxSizeConfig.maxDassuiki; i++)
                                         {
                                             stRow++;
                                             using (var cm2 = cn2.CreateCommand())
@@ -2582,11 +2582,11 @@ namespace WindowsFormsApplication1
                                             // dt_dassuiki, matching rows 4 to 19.
                                             cm2.CommandText =
                                                 "SELECT STRFTIME(\'%Y%m\', sokutei_dt)";
-                                            for (int i = 1; i <= 8; i++)
+                                            for (int i = 1; i <= MaxSizeConfig.maxNousyukuki; i++)
                                             {
                                                 cm2.CommandText += ", SUM(dt_nousyukuki_" + i + ")";
                                             }
-                                            for (int i = 1; i <= 8; i++)
+                                            for (int i = 1; i <= MaxSizeConfig.maxDassuiki; i++)
                                             {
                                                 cm2.CommandText += ", SUM(dt_dassuiki_" + i + ")";
                                             }
@@ -2617,13 +2617,13 @@ namespace WindowsFormsApplication1
                                                     int stCol = cnt + 3;
                                                     int cntArg = 0;
 
-                                                    for (int i = 1; i <= 8; i++)
+                                                    for (int i = 1; i <= MaxSizeConfig.maxNousyukuki; i++)
                                                     {
                                                         stRow++; cntArg++;
                                                         workSheet.Cell(stRow, stCol).SetValue(FunctionForDatabase.decConvFromDB(
                                                         FunctionForDatabase.getDecimalOrNull(dr, cntArg), ColumnsConfigSet.nameToFormat("dt_nousyukuki_1")));
                                                     }
-                                                    for (int i = 1; i <= 8; i++)
+                                                    for (int i = 1; i <= MaxSizeConfig.maxDassuiki; i++)
                                                     {
                                                         stRow++; cntArg++;
                                                         workSheet.Cell(stRow, stCol).SetValue(FunctionForDatabase.decConvFromDB(

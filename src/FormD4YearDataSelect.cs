@@ -997,7 +997,7 @@ namespace WindowsFormsApplication1
                         var dsItem = ccSet[ColumnsConfigSet.nameToIndex("type_exc1_dassuiki_1")].Items.Split(',');
                         var dsOItem = ccSet[ColumnsConfigSet.nameToIndex("otype_dassuiki_1")].Items.Split(',');
 
-                        for (int i = 1; i <= MaxSizeConfig.maxNousyukuki; ++i)
+                        for (int i = 1; i <= MaxSizeConfig.maxDassuiki; ++i)
                         {
                             using (var cmd = con.CreateCommand())
                             {
